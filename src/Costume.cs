@@ -1,0 +1,73 @@
+using UnityEngine;
+
+public class Costume : MonoBehaviour {
+
+    /// <summary>
+    /// Unity serializes enums by number. Adding entries anywhere but the end changes the stored
+    /// costumes. CostumeNone is 0.
+    /// </summary>
+    public enum ID
+    {
+        CostumeNone,
+        Costume01,
+        Costume02,
+        Costume03,
+        Costume04,
+        Costume05,
+        Costume06,
+        Costume07,
+        Costume08,
+        Costume09,
+        Costume10,
+        Costume11,
+        Costume12,
+        Costume13,
+        Costume14,
+        Costume15,
+        Costume16,
+        Costume17,
+        Costume18,
+        Costume19,
+        Costume20,
+        Costume21,
+        Costume22,
+        Costume23,
+        Costume24,
+        Costume25,
+        Costume26,
+        Costume27,
+        Costume28,
+        Costume29,
+        Costume30,
+        Costume31,
+        Costume32,
+        Costume33,
+        Costume34,
+        Costume35,
+        Costume36,
+        Costume37,
+        Costume38,
+        Costume39,
+        Costume40,
+        Costume41,
+        Costume42,
+        Costume43,
+        Costume44,
+        Costume45,
+        Costume46,
+        Costume47,
+        Costume48,
+        Costume49,
+        Costume50,
+        Costume51,
+        Costume52,
+        Costume53,
+        Costume54,
+        Costume55,
+        Costume56,
+        Costume57,
+        Costume58,
+        Costume59,
+        Costume60
+    }
+}

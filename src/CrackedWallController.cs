@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class CrackedWallController : MonoBehaviour {
+
+
+    public GameObject breakParticlePrefab;
+
+    private void OnTriggerEnter(Collider other)
+    {
+        // Only colliders on layer 8 break the wall.
+        if (other.gameObject.layer == 8) {
+            if (breakParticlePrefab != null) {
+                Instantiate(breakParticlePrefab, transform.position, breakParticlePrefab.transform.rotation);
+            }
+            Destroy(this.gameObject);
+        }
+    }
+}

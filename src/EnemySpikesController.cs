@@ -1,0 +1,21 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class EnemySpikesController : MonoBehaviour
+{
+    float originalYPos = 0f;
+    void Awake()
+    {
+        // Y is captured once in Awake, so every cycle returns to this height.
+        originalYPos = transform.position.y;
+    }
+
+    public void StartSequenceWithInitialDelay(float initialDelay, float delayInBetween)
+    {
+        // One cycle is a 2-unit drop, a wait, a rise and a wait, lasting 0.2 + 2 × delayInBetween
+        // seconds. The initial delay applies before the first loop.
+        DOTween.Sequence().SetDelay(initialDelay).SetLoops(-1, LoopType.Restart)
+            .Append(transform.DOMoveY(originalYPos - 2, 0.1f)).AppendInterval(delayInBetween)
+            .Append(transform.DOMoveY(originalYPos, 0.1f)).AppendInterval(delayInBetween);
+    }
+}

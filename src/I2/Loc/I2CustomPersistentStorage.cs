@@ -1,0 +1,12 @@
+using UnityEngine;
+
+
+namespace I2.Loc
+{
+	/// <summary>
+	/// Adds nothing; all behaviour comes from I2BasePersistentStorage.
+	/// </summary>
+	public class I2CustomPersistentStorage :I2BasePersistentStorage
+	{
+    }
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class LogController : MonoBehaviour
+{
+    public Transform[] logList;
+    public float logSpeed = 4;
+    void Start()
+    {
+        
+    }
+
+    /// <summary>
+    /// Moves the logs left in world x at logSpeed units per second. Past -10 a log wraps to 10 with
+    /// a new random x scale from 1 to 2.5, and y and z stay the same.
+    /// </summary>
+    void Update()
+    {
+        for (int index = 0; index < logList.Length; index++)
+        {
+            Vector3 logPositionn = logList[index].position;
+            logPositionn.x -= Time.deltaTime * logSpeed;
+            if (logPositionn.x < -10)
+            {
+                Vector3 scale = logList[index].localScale;
+                scale.x = Random.Range(1, 2.5f);
+                logList[index].localScale = scale;
+                logPositionn.x = 10;
+            }
+
+            logList[index].position = logPositionn;
+        }
+    }
+}

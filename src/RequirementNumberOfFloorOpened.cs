@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class RequirementNumberOfFloorOpened : Requirement
+{
+    public Shop.ShopFloor shopFloor;
+    public int numberOfTimesRequiredToBeOpened;
+
+    public override string GetRequirementDescription()
+    {
+        LocaliseDescription();
+        // {0} is the name of the tower's current floor, while {1} counts opens of shopFloor; {2}
+        // is the target.
+        return string.Format(localizedDescription, GameManager.instance.shopTowerInstance.GetCurrentFloor().floorName, GameManager.instance.shopTowerInstance.GetNumberOfTimesFloorOpened(shopFloor), numberOfTimesRequiredToBeOpened);
+    }
+
+    public override bool CheckIfRequirementCompleted()
+    {
+        return GameManager.instance.shopTowerInstance.GetNumberOfTimesFloorOpened(shopFloor) >= numberOfTimesRequiredToBeOpened;
+    }
+}

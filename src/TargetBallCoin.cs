@@ -1,0 +1,52 @@
+using UnityEngine;
+
+public class TargetBallCoin : TargetBall
+{
+    public CoinController coinPrefab;
+    public CoinExplosionParticleController coinExplosionParticle;
+    public AudioClip coinBallDropSFX;
+    int extraCoinWhenDropped = 3;
+
+    void Start()
+    {
+        // Start adds the bonus once here, and the drop handler adds it again, so a bonus of 2 pays
+        // 3 + 2 + 2 = 7 coins per drop.
+        extraCoinWhenDropped += GameManager.CoinBallExtraCoin;
+    }
+
+    #region Abstract methods
+
+    protected override void ExtraActionOnCollideWithPlayer() { }
+
+    public override void ExtraActionWhenDroppedIntoHole()
+    {
+        // The same count sizes the particle burst, the mission score and the coins granted, so the
+        // three always agree.
+        int tier = extraCoinWhenDropped + GameManager.CoinBallExtraCoin;
+
+        CoinExplosionParticleController temp = Instantiate(coinExplosionParticle, transform.position, coinExplosionParticle.transform.rotation);
+        temp.SetParticleToTier(tier);
+
+        EventManager.TriggerScoreEvent("MissionCollectCoin", tier);
+        GameManager.ExtraCoin(tier);
+        SoundManager.PlaySFXInArray(coinBallDropSFX, transform.position);
+    }
+
+    public override void SpawnCostume() { }
+
+    protected override void ExtraActionOnCollideWithOtherBall(GameObject other) { }
+
+    #endregion
+
+    #region Animation events
+    /// <summary>
+    /// Called from an animation event, so it keeps its name and takes no parameters; each call
+    /// spawns one coin and grants exactly one.
+    /// </summary>
+    void GiveCoins()
+    {
+        Instantiate(coinPrefab, transform.position, Quaternion.identity);
+        GameManager.ExtraCoin(1);
+    }
+    #endregion
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class TargetBallTennis : TargetBall
+{
+    /// <summary>
+    /// Costume spawning is overridden to do nothing for this ball.
+    /// </summary>
+    public override void SpawnCostume()
+    {
+
+    }
+
+    public override void IdleBlinkingFace()
+    {
+    }
+}

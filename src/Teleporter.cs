@@ -1,0 +1,23 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class Teleporter : MonoBehaviour
+{
+	public Vector3 teleportToPosition { get; set; }
+
+	bool teleported;
+	
+	public void Appear()
+	{
+		transform.DOMoveY(-0.5f, 0.75f).SetEase(Ease.OutBounce);
+	}
+
+	void OnTriggerEnter(Collider other)
+	{
+		// Layer 8 is compared as a raw number; teleported latches so only the first entry counts.
+		if (other.gameObject.layer == 8 && !teleported)
+		{
+            teleported = true;
+		}
+	}
+}
