@@ -12,9 +12,9 @@ public class AbilityMissionGivesExtraGem : Ability
 
     public override void ExecuteAbility()
     {
-        // Assigns the fraction, then raises the same event name as the coin ability.
+        // Assigns the fraction, then raises the gem ability's own event name.
         GameManager.ExtraMissionGems = extraGemMission;
-        EventManager.TriggerEvent("AbilityExtraMissionCoin");
+        EventManager.TriggerEvent(CONSTANTS.A_EXTRA_MISSION_GEM);
     }
 
 }

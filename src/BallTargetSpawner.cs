@@ -73,7 +73,7 @@ public class BallTargetSpawner : MonoBehaviour {
 		if (UnityEngine.Random.Range (0f, 1f) <= GameManager.instance.courseManagerInstance.costumeProbability) {
 			// Until the costume explanation tutorial step is passed, the costume manager decides
 			// whether a costume spawns.
-			if (GameManager.instance.firstTimeFlowManagerInstance.tutorialState <= FirstTimeFlowManager.TutorialState.CostumeExplanation) {
+			if (GameManager.instance.firstTimeFlowManagerInstance.tutorialState <= Tutorial.State.GameplayObjective) {
 				if (CostumeManager.ShouldSpawnCostumeForTutorial ()) {
 					ball.GetComponent<TargetBall> ().SpawnCostume ();
 				}

@@ -48,7 +48,7 @@ public class CanvasManager : MonoBehaviour {
     public Text lifeText;
     public Text maxLifeText;
     private Tween lifeHUDShakeTween;
-    private Tween shotBlinkingSequence;
+    private Sequence shotBlinkingSequence;
     private Vector3 lifeHUDOriginalScale;
     private bool shouldShowLifeHUD;
 

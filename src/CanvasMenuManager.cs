@@ -67,13 +67,13 @@ public class CanvasMenuManager : MonoBehaviour
     /// The controller starts inactive from Start, so it is switched on here before it is asked to
     /// animate.
     /// </summary>
-    public void AnimateCoinBurstAmountWithScaleDown(int amount, bool shouldScaleDown, float delay, bool shouldAddCoin)
+    public void AnimateCoinBurstAmountWithScaleDown(int amount, bool shouldScaleDown, float delay = 0, bool shouldAddCoin = false)
     {
         coinBurstAnim.gameObject.SetActive(true);
         coinBurstAnim.AnimateAmountWithScaleDown(amount, shouldScaleDown, delay, shouldAddCoin);
     }
 
-    public void AnimateGemBurstAmountWithScaleDown(int amount, bool shouldScaleDown, float delay, bool shouldAddGem)
+    public void AnimateGemBurstAmountWithScaleDown(int amount, bool shouldScaleDown, float delay = 0, bool shouldAddGem = false)
     {
         gemBurstAnim.gameObject.SetActive(true);
         gemBurstAnim.AnimateAmountWithScaleDown(amount, shouldScaleDown, delay, shouldAddGem);

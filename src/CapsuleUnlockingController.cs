@@ -88,8 +88,7 @@ public class CapsuleUnlockingController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// ShowCapsule is invoked by name with no arguments after 0.5 s. It only resolves if a
-	/// parameterless ShowCapsule exists, and only the Capsule.Type overload is declared here.
+	/// ShowCapsule is invoked by name with no arguments after 0.5 s, so it shows a common capsule.
 	/// </summary>
 	public void ShowCapsuleWithCallback(List<GameObject> characterObj, CallBackFunction myCallbackFct) {
 		ResetAll ();
@@ -142,6 +141,10 @@ public class CapsuleUnlockingController : MonoBehaviour {
 	/// capsuleType indexes capsulePrefabList directly, so the enum values must match the prefab
 	/// order.
 	/// </summary>
+	void ShowCapsule() {
+		ShowCapsule (Capsule.Type.COMMON_BLUE);
+	}
+
 	void ShowCapsule(Capsule.Type capsuleType) {
 		characterToUnlock = CharacterManager.GetRandomCharacterToUnlock ();
 

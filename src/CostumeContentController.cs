@@ -164,7 +164,7 @@ public class CostumeContentController : ContentController
         }
 
         // Before the item popup step of the tutorial, touching a glowing hat clears the glow.
-        if (GameManager.instance.firstTimeFlowManagerInstance.tutorialState < FirstTimeFlowManager.TutorialState.ITEM_POPUP && isGlowing)
+        if (GameManager.instance.firstTimeFlowManagerInstance.tutorialState < Tutorial.State.UpgradeHatsTutorial && isGlowing)
         {
             NormalButton();
         }

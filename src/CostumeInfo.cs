@@ -48,7 +48,7 @@ public class CostumeInfo : MonoBehaviour
     void Awake()
     {
         // The empty costume has no mesh, so bodyMaterial stays null for it.
-        if (costumeID != Costume.ID.SPECIAL_EMPTY_COSUME)
+        if (costumeID != Costume.ID.CostumeNone)
         {
             bodyMaterial = base.GetComponentInChildren<MeshRenderer>().material;
         }
@@ -69,7 +69,7 @@ public class CostumeInfo : MonoBehaviour
 
     public void BlinkCostume()
     {
-        if (costumeID == Costume.ID.SPECIAL_EMPTY_COSUME) return;
+        if (costumeID == Costume.ID.CostumeNone) return;
         // Kill the previous tween so two loops never drive the emission colour at once.
         if (blinkingTween != null)
         {
@@ -158,7 +158,7 @@ public class CostumeInfo : MonoBehaviour
         }
 
         // The empty costume is always unlocked regardless of saved state.
-        if (costumeID == Costume.ID.SPECIAL_EMPTY_COSUME) isUnlocked = true;
+        if (costumeID == Costume.ID.CostumeNone) isUnlocked = true;
     }
 
     public void UnlockCostume()

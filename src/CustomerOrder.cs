@@ -57,7 +57,7 @@ public class CustomerOrder : MonoBehaviour
 	// Get random Costume to Collect
 	private void GetUnlockedRandomCostumeID()
     {
-        // A Costume.ID.NONE result makes CustomerOrderSet drop this order and delete its file.
+        // A Costume.ID.CostumeNone result makes CustomerOrderSet drop this order and delete its file.
         costumeID = CostumeManager.GetRandomCostumeForTier(costumeTierToCollect);
     }
 	

@@ -65,7 +65,7 @@ public class CustomerOrderManager : MonoBehaviour
 		// passed.
 		timeRemaining = -100.0f;
 		
-        if (GameManager.instance.firstTimeFlowManagerInstance.tutorialState >= FirstTimeFlowManager.TutorialStates.TUTORIAL_COMPLETED)
+        if (GameManager.instance.firstTimeFlowManagerInstance.tutorialState >= Tutorial.State.Completed)
         {
 			if (GameManager.instance.missionManagerInstance.IsMissionTutorialCompleted())
             {

@@ -27,7 +27,7 @@ public class CustomerOrderSet : MonoBehaviour
         {
             CustomerOrder co = Instantiate(customerOrderList[i], transform);
 
-            if (co.costumeID != Costume.ID.NONE)
+            if (co.costumeID != Costume.ID.CostumeNone)
             {
                 currentCustomerOrderList.Add(co);
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Shop;
+using static Shop;
 using System.Collections.Generic;
 using DG.Tweening;
 
@@ -186,7 +186,7 @@ public abstract class FloorController : MonoBehaviour {
 	public abstract void MultiplyAward(int multiply);
 	public abstract void SpeedUpSellingTimeBy(int seconds);
 	public abstract Benefit.Type GetNextUpgradeBenefitType();
-	public abstract void UpgradeFloorWithItems(bool shouldAnimateItems);
+	public abstract void UpgradeFloorWithItems(bool shouldAnimateItems = false);
 	public abstract void CollectAward();
 	public abstract void StartSellingProcessFor(int amountOfCostume, int coinAwardAmount);
 	public abstract UpgradeList.CostType GetUpgradeCostType();

@@ -628,6 +628,7 @@ public class GameManager : MonoBehaviour
 	private void CheckMissions()
 	{
 		EventManager.TriggerEvent("PlayNumberOfGames");
+		EventManager.TriggerEvent("SaveRunProgress");
 		instance.missionManagerInstance.EnableCountingDownTimer();
 	
 		if (missionManagerInstance.IsAnyMissionCompleted())
@@ -1270,7 +1271,7 @@ public class GameManager : MonoBehaviour
 	}
 
 
-	public static bool ReduceCoinBy(int amount, bool shouldOfferIAP)
+	public static bool ReduceCoinBy(int amount, bool shouldOfferIAP = false)
 	{
 		// The spend fails without any change when the balance is too small. The IAP page is opened
 		// only if the caller asked for it. On success the new balance is saved before the UI
@@ -1293,7 +1294,7 @@ public class GameManager : MonoBehaviour
 		return true;
 	}
 
-	public static bool ReduceGemBy(int amount, bool shouldOfferIAP)
+	public static bool ReduceGemBy(int amount, bool shouldOfferIAP = false)
 	{
 		if (amount > instance.gem)
 		{

@@ -353,12 +353,12 @@ public class IAPShopPageManager : MenuController
         // A purchase grants at most one currency, and coins are checked first.
         if (coinAmount > 0)
         {
-            GameManager.instance.canvasMenuInstance.AnimateCoinBurstAmountWithScaleDown(coinAmount, moveDirectlyToTarget: true, delayBeforeAnimate: 0);
+            GameManager.instance.canvasMenuInstance.AnimateCoinBurstAmountWithScaleDown(coinAmount, true, 0);
             GameManager.ExtraCoinExcludeThisGameCoin(coinAmount);
         }
         else if (gemAmount > 0)
         {
-            GameManager.instance.canvasMenuInstance.AnimateGemBurstAmountWithScaleDown(gemAmount, moveDirectlyToTarget: true, delayBeforeAnimate: 0);
+            GameManager.instance.canvasMenuInstance.AnimateGemBurstAmountWithScaleDown(gemAmount, true, 0);
             GameManager.ExtraGem(gemAmount);
             UpdateButtons();
         }
@@ -474,7 +474,7 @@ public class IAPShopPageManager : MenuController
     void hide()
     {
         CancelInvoke("hide");
-        canvasMenuManagerInstance.HideIAPPageShouldShowMainMenu(shouldShowMainMenuPage: true);
+        canvasMenuManagerInstance.HideIAPPageShouldShowMainMenu(true);
     }
 
     /// <summary>

@@ -38,7 +38,7 @@ public class LightingController : MonoBehaviour
     /// With shouldAnimate false, the final values are applied at once. BasementFloor always snaps
     /// to the open values. Unlisted states only stop the running animation.
     /// </summary>
-    public void ChangeLightToShopState(Shop.ShopState currentShopState, bool shouldAnimate)
+    public void ChangeLightToShopState(Shop.ShopState currentShopState, bool shouldAnimate = false)
     {
         KillAnimation();
         switch (currentShopState)

@@ -28,7 +28,7 @@ public class NextStepShopController : NextStep {
 
 		// Floors whose shop is not unlocked or is locked get no panel, and the translations below
 		// are skipped for them.
-		if (shopFloorInstance.currentShopState == Shop.ShopState.ShopIsNotUnlockedOrLocked) {
+		if (shopFloorInstance.currentShopState == Shop.ShopState.ShopClosed) {
 			return false;
 		}
 

@@ -51,7 +51,7 @@ public class PlayerController : MonoBehaviour {
 	private Vector3 lastShotPosition; 
 	public ParticleSystem confettiFX;
 	public ParticleSystem gameplayConfettiFX;
-	private GameObject coinMagnet;
+	public GameObject coinMagnet;
 	public Image startJoystickImage;
 	public WorldCanvasManager worldCanvasInstance;
 	public bool isJoystickStarted { get; set; } 
@@ -327,7 +327,7 @@ public class PlayerController : MonoBehaviour {
 		/**
 		 * If game has not started, then we need to check if tap is not on shop.
 		 */
-		if (GameManager.CurrentState == GameManager.GameState.NotStartedState) {
+		if (GameManager.CurrentState == GameManager.GameState.ReadyToPlayState) {
 			/* IGNORE TOUCHES ON THE UI */
 			if (Input.touchCount > 0) {
 				PointerEventData p = new PointerEventData(EventSystem.current);
@@ -674,7 +674,7 @@ public class PlayerController : MonoBehaviour {
 				}
 			}
 
-			if (GameManager.CurrentState == GameManager.GameState.NotStartedState) {
+			if (GameManager.CurrentState == GameManager.GameState.ReadyToPlayState) {
 				/**
 				 * Start the game on the first touch. 
 				 */
@@ -723,7 +723,7 @@ public class PlayerController : MonoBehaviour {
 		}
 		if (Input.GetMouseButton (0)) {
 			Vector3 now = Input.mousePosition; 
-			if (GameManager.CurrentState == GameManager.GameState.NotStartedState) {
+			if (GameManager.CurrentState == GameManager.GameState.ReadyToPlayState) {
 				GameManager.StartGame ();
 				UpdateAimPreference (); 
 				maxPower += GameManager.ExtraMaxShotPower; 

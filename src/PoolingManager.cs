@@ -54,10 +54,6 @@ public class PoolingManager : MonoBehaviour
     [Header("Enemy")]
     public PoolingController enemyPoolingPrefab;
 
-    /// <summary>
-    /// Nothing in Awake fills these pools, so enemyPoolList stays null until StartPoolingEnemy
-    /// runs; both enemy getters throw before then.
-    /// </summary>
     public GameObject[] enemyPrefab;
     public int[] enemyPoolAmount;
 
@@ -204,12 +200,12 @@ public class PoolingManager : MonoBehaviour
 
     /// <summary>
     /// Pools are built in Awake so they already exist when other scripts ask for objects in Start.
-    /// Enemy pools are not built here.
     /// </summary>
     void Awake()
     {
         StartPoolingBallTarget();
         StartPoolingPickup();
+        StartPoolingEnemy();
         StartPoolingArtWall();
         StartPoolingArtWallPocket();
         StartPoolingArtWallAngle();
@@ -291,9 +287,6 @@ public class PoolingManager : MonoBehaviour
         return pickupPoolList[type].GetPooledObject();
     }
 
-    /// <summary>
-    /// Awake never calls this; it has to run before GetPooledEnemy or GetRandomPooledEnemy.
-    /// </summary>
     void StartPoolingEnemy()
     {
         enemyPoolList = new List<PoolingController>();

@@ -174,7 +174,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
     {
         // Locks the costume only once the tutorial has reached the crown-buying step. Before that
         // point this does nothing, and the active flag stays unchanged as well.
-        if (GameManager.instance.firstTimeFlowManagerInstance.tutorialState >= FirstTimeFlowManager.TUTORIAL_STATE.BUY_CROWN_UI)
+        if (GameManager.instance.firstTimeFlowManagerInstance.tutorialState >= Tutorial.State.MetaFlowTutorial)
         {
             CostumeManager.LockCostumeWithID(Costume.ID.Costume13);
             // The player is only re-dressed when the costume being removed is the one currently

@@ -441,9 +441,9 @@ public class ShopFloorController : FloorController
         float sellingTime=baseSellingTime;
         for(int i =0;i<floorLevel+1;i++)
         {
-            if(this.benefitList[i].benefitType==Benefit.Type.SellHatQuicker)
+            if(this.benefitList[i].benefitType==Benefit.Type.SellHatFaster)
             {
-                // Later SellHatQuicker benefits replace earlier ones rather than stacking, e.g.
+                // Later SellHatFaster benefits replace earlier ones rather than stacking, e.g.
                 // base 60 with 0.5 gives 30.
                 sellingTime=this.baseSellingTime*this.benefitList[i].GetComponent<BenefitSellHatTime>().percentageTime;
             }

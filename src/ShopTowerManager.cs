@@ -347,7 +347,7 @@ public class ShopTowerManager : MonoBehaviour {
                 return true;
         }
 
-        if (CostumeManager.GetAvailableHatsForUpgrade().costumeID != Costume.ID.NONE)
+        if (CostumeManager.GetAvailableHatsForUpgrade().costumeID != Costume.ID.CostumeNone)
             return true;
 
         return false;

@@ -154,7 +154,7 @@ public class SoundManager : MonoBehaviour
 	/// Uses the first idle pooled source; if every source is busy the clip is dropped without a
 	/// sound.
 	/// </summary>
-	public static void PlaySFXInArray(AudioClip clipSFX, Vector3 pos, float volume)
+	public static void PlaySFXInArray(AudioClip clipSFX, Vector3 pos, float volume = 1f)
 	{
 		if (clipSFX == null)
 		{

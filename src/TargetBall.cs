@@ -117,7 +117,7 @@ public class TargetBall : MonoBehaviour
 		EventManager.StartListening ("CostumeUnlock", CheckIfCostumeUnlocked);
 
 		// use tutorial cos
-        if (GameManager.instance.firstTimeFlowManagerInstance.tutorialState < FirstTimeFlowManager.TutorialState.InTutEnd)
+        if (GameManager.instance.firstTimeFlowManagerInstance.tutorialState < Tutorial.State.SellHatsTutorial)
         {
 			// During the tutorial, lookup is done as if the ball were 300 farther away.
 			costumeInfo = Instantiate(CostumeManager.GetRandomCostumeForEnemyWithDistance(this.transform.position.z + 300), this.transform).GetComponent<CostumeInfo>();
@@ -228,6 +228,8 @@ public class TargetBall : MonoBehaviour
 			}
 			if(other.gameObject.layer == 9)
 			{
+				// The bomb's explosion also comes here, colliding each ball it throws with the bomb.
+				hitByBomb |= other.GetComponent<TargetBallBomb>() != null;
 				PlayHitSound(targetBallPhysicsInstance.GetMagnitude());
 				ExtraActionOnCollideWithOtherBall(other.gameObject);
 			}

@@ -38,6 +38,11 @@ public class TargetBallAngry : TargetBall
         });
     }
 
+	private void TurnOffDestroyMode()
+	{
+		StartScanningWithDelay(0.0f);
+	}
+
 	private void StartDestroyingSequence(Transform targetTransform)
 	{
 		// Kills the scanning loop so the squash is not fighting the spin.
