@@ -68,7 +68,8 @@ public static class Host
                 PlayerLoop.SendMessageTo(Named(w[1]), "OnBecameVisible");
                 return "";
             case "texts":
-                return string.Join("\n", Object.FindObjectsOfType<Text>().Where(t => t.enabled && t.text.Length > 0).Select(t => t.name + ": " + t.text));
+                return string.Join("\n", Object.FindObjectsOfType<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text) && Seen(t.transform))
+                    .Select(t => t.name + ": " + t.text));
             case "get":
                 return Format(Get(w[1]));
             case "show":
@@ -76,6 +77,17 @@ public static class Host
             default:
                 return "unknown command: " + w[0];
         }
+    }
+
+    /// <summary>Not faded out or shrunk away: no CanvasGroup above it at alpha 0, no scale of 0.</summary>
+    static bool Seen(Transform t)
+    {
+        for (; t != null; t = t.parent)
+        {
+            CanvasGroup g = t.GetComponent<CanvasGroup>();
+            if (g != null && g.alpha <= 0.01f || t.localScale.x == 0 || t.localScale.y == 0) return false;
+        }
+        return true;
     }
 
     static float Num(string s) => float.Parse(s, CultureInfo.InvariantCulture);

@@ -12,10 +12,12 @@ using Object = UnityEngine.Object;
 public static partial class Scene
 {
     /// <summary>Placeholders for an array of art or UI slots.</summary>
-    const int SlotCount = 4;
+    const int SlotCount = 6;
 
     static Transform assets;
     static readonly List<GameObject> roots = new List<GameObject>();
+    /// <summary>Scene objects that start inactive (pages the game opens).</summary>
+    static readonly List<GameObject> inactive = new List<GameObject>();
     static readonly Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
     static readonly HashSet<Component> filled = new HashSet<Component>();
 
@@ -23,13 +25,15 @@ public static partial class Scene
     public static void Build()
     {
         roots.Clear();
+        inactive.Clear();
         shared.Clear();
         filled.Clear();
         assets = Make("Assets", null).transform;
         assets.gameObject.SetActive(false);
         BuildScene();
-        foreach (GameObject root in roots.ToList()) FillAll(root);
+        foreach (GameObject root in roots.Concat(inactive).ToList()) FillAll(root);
         FillAll(assets.gameObject);
+        HidePages();
         foreach (GameObject root in roots) root.SetActive(true);
     }
 
@@ -71,20 +75,46 @@ public static partial class Scene
 
     static readonly Assembly game = typeof(GameManager).Assembly;
 
+    /// <summary>The engine components each script reads from its own object (GetComponent in the code).</summary>
+    static readonly (Type script, Type[] needs)[] Needs =
+    {
+        (typeof(ArtWallSpawner), new[] { typeof(MeshRenderer) }), (typeof(ArtWallAngleSpawner), new[] { typeof(MeshRenderer) }),
+        (typeof(ArtWallPocketSpawner), new[] { typeof(MeshRenderer) }), (typeof(BallTargetSpawner), new[] { typeof(MeshRenderer) }),
+        (typeof(CoinSpawner), new[] { typeof(MeshRenderer) }), (typeof(PowerUpExtraShotSpawner), new[] { typeof(MeshRenderer) }),
+        (typeof(TargetBallBomb), new[] { typeof(MeshRenderer) }), (typeof(TargetBallGhost), new[] { typeof(MeshRenderer) }),
+        (typeof(ZoneChangeTrigger), new[] { typeof(MeshRenderer) }), (typeof(GrassController), new[] { typeof(MeshRenderer) }),
+        (typeof(CFX_AutoDestructShuriken), new[] { typeof(ParticleSystem) }), (typeof(CoinExplosionParticleController), new[] { typeof(ParticleSystem) }),
+        (typeof(CameraController), new[] { typeof(Camera) }), (typeof(CanvasManager), new[] { typeof(UnityEngine.UI.CanvasScaler) }),
+        (typeof(CanvasMenuManager), new[] { typeof(UnityEngine.UI.CanvasScaler) }), (typeof(CapsuleController), new[] { typeof(Rigidbody) }),
+        (typeof(EnemyLaserChildrenController), new[] { typeof(BoxCollider) }), (typeof(InvisibleWallController), new[] { typeof(BoxCollider) }),
+        (typeof(EventButtonController), new[] { typeof(UnityEngine.UI.Button), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Shadow) }),
+        (typeof(FeedbackController), new[] { typeof(CanvasGroup) }), (typeof(TutorialGameObjectiveController), new[] { typeof(CanvasGroup) }),
+        (typeof(TutorialStopTheBallController), new[] { typeof(CanvasGroup) }), (typeof(LightingController), new[] { typeof(Light) }),
+        (typeof(MarketplaceButtonController), new[] { typeof(Animator) }),
+        (typeof(MyButton), new[] { typeof(Animator), typeof(UnityEngine.UI.Button), typeof(UnityEngine.UI.Image), typeof(UnityEngine.UI.Shadow) }),
+        (typeof(PickupController), new[] { typeof(BoxCollider) }), (typeof(PlayerController), new[] { typeof(SphereCollider), typeof(Rigidbody) }),
+        (typeof(TargetBallPhysicsController), new[] { typeof(Rigidbody) }), (typeof(TextAnimationController), new[] { typeof(TextFx.TextFxUGUI) }),
+        (typeof(TrailController), new[] { typeof(TrailRenderer) }), (typeof(Version), new[] { typeof(UnityEngine.UI.Text) }),
+    };
+
     /// <summary>Fills each empty reference field as the scene would: a shared manager, the
     /// component's own owner, or a blank placeholder object.</summary>
     static void Fill(Component c, int depth)
     {
         if (!filled.Add(c) || c.GetType().Assembly != game) return;
+        foreach (var (script, needs) in Needs)
+            if (script.IsInstanceOfType(c))
+                foreach (Type need in needs)
+                    if (c.GetComponent(need) == null) c.gameObject.AddComponent(need);
         for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
+                if (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(HideInInspector))) continue;
                 object value = f.GetValue(c);
                 Type ft = f.FieldType;
                 if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()))
                 {
-                    if (((Array)value).Length > 0) continue;
+                    if (value != null && ((Array)value).Length > 0) continue;
                     Type et = ft.GetElementType();
                     if (et.IsAbstract) continue;
                     Array arr = Array.CreateInstance(et, SlotCount);
@@ -95,6 +125,23 @@ public static partial class Scene
                     f.SetValue(c, Slot(c, f.Name, ft, depth, f.Name.EndsWith("Instance")));
             }
     }
+
+    /// <summary>The components the code reads from a slot's object (owner's type, field, components).</summary>
+    static readonly (Type owner, string field, Type[] needs)[] SlotNeeds =
+    {
+        (typeof(CanvasManager), "lifeHolderTransform", new[] { typeof(CanvasGroup) }),
+        (typeof(ShopMenuController), "speechBubbleRT", new[] { typeof(MyButton) }),
+        (typeof(UpgradeMenuInteriorController), "starImageList", new[] { typeof(UnityEngine.UI.Shadow) }),
+        (typeof(ShopMenuController), "starImageList", new[] { typeof(UnityEngine.UI.Shadow) }),
+        (typeof(Component), "newText", new[] { typeof(Animator) }),
+        (typeof(Component), "AnimCG", new[] { typeof(Animator) }),
+        (typeof(Component), "Object", new[] { typeof(CanvasGroup) }),
+        (typeof(Component), "Particle", new[] { typeof(ParticleSystem) }),
+        (typeof(Component), "confettiEffects", new[] { typeof(ParticleSystem) }),
+        (typeof(Component), "sparkle", new[] { typeof(ParticleSystem) }),
+        (typeof(Component), "playerTransform", new[] { typeof(MeshRenderer) }),
+        (typeof(Component), "customerTransform", new[] { typeof(MeshRenderer) }),
+    };
 
     static Object Slot(Component owner, string name, Type type, int depth, bool isShared)
     {
@@ -109,6 +156,9 @@ public static partial class Scene
             return (Object)Activator.CreateInstance(type, true);
         bool isPrefab = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
         GameObject go = Make(name, isPrefab ? assets : owner.transform);
+        foreach (var (ownerType, field, needs) in SlotNeeds)
+            if (ownerType.IsInstanceOfType(owner) && name.TrimEnd("0123456789".ToCharArray()).EndsWith(field))
+                foreach (Type need in needs) Fill(go.AddComponent(need), depth + 1);
         if (type == typeof(GameObject)) return go;
         if (type == typeof(Transform) || type == typeof(RectTransform)) return go.transform;
         Component c = go.AddComponent(type);

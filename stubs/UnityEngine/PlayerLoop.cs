@@ -88,11 +88,12 @@ namespace UnityEngine
             return live.Where(b => b.enabled && !b.IsDestroyed && b.gameObject.activeInHierarchy).ToList();
         }
 
-        /// <summary>Sends a message (OnTriggerEnter, OnBecameVisible …) to every enabled script on the object.</summary>
+        /// <summary>Sends a message (OnTriggerEnter, OnBecameVisible …) to every script on the object; as the
+        /// engine does, contacts reach disabled scripts too.</summary>
         public static void SendMessageTo(GameObject go, string message, params object[] args)
         {
             foreach (Component c in go.components.ToList())
-                if (c is MonoBehaviour m && m.enabled && !m.IsDestroyed) Messages.Send(m, message, args);
+                if (c is MonoBehaviour m && !m.IsDestroyed) Messages.Send(m, message, args);
         }
 
         /// <summary>Sends a message to every script in the scene (OnApplicationPause …).</summary>
