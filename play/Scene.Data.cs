@@ -26,7 +26,10 @@ public static partial class Scene
         Root<LocalNotificationController>("LocalNotification");
         Player();
         Canvases(gm);
+        RunParts(); // run helper: the run's parts (play/Scene.Run.cs)
+        StoreParts(); // store helper: subscription failure popup, cross-promo panel (play/Scene.Store.cs)
         Missions();
+        MetaParts(); // meta helper: event rewards, character panel and menu (play/Scene.Meta.cs)
         CustomerOrders(Root<CustomerOrderManager>("CustomerOrderManager"));
     }
 
@@ -36,7 +39,7 @@ public static partial class Scene
         store.inAppProductID = new[] { CONSTANTS.STORE_FREE_CONTINUE, CONSTANTS.STORE_COIN_DOUBLER, CONSTANTS.STORE_UNLIMITED_MISSION, CONSTANTS.STORE_SPECIAL_BUNDLE_OFFER };
         store.coinsProductID = new[] { CONSTANTS.STORE_COIN_TIER_1, CONSTANTS.STORE_COIN_TIER_2, CONSTANTS.STORE_COIN_TIER_3, CONSTANTS.STORE_COIN_TIER_4 };
         store.gemsProductID = new[] { CONSTANTS.STORE_GEM_TIER_1, CONSTANTS.STORE_GEM_TIER_2, CONSTANTS.STORE_GEM_TIER_3 };
-        store.durationForInitialSpecialBundleOffer = 72;
+        store.durationForInitialSpecialBundleOffer = 72 * 3600; // seconds: a three-day offer
     }
 
     /// <summary>The soccer event: its tables on the course, sunk soccer balls as progress, three rewards.</summary>
@@ -84,6 +87,7 @@ public static partial class Scene
         canvas.eventButtonList = new[] { canvas.eventButtonInstance.gameObject };
         CanvasMenuManager menu = Root<CanvasMenuManager>("CanvasMenu");
         menu.shopMenuInstance = Share(Child<ShopMenuController>(menu, "ShopMenu"));
+        menu.shopMenuInstance.tutorialShopInstance = menu.shopMenuInstance.gameObject.AddComponent<TutorialShopController>();
         menu.settingMgrInstance = Share(Child<SettingManager>(menu, "SettingPage"));
         menu.creditManagerInstance = Share(Child<CreditManager>(menu, "CreditPage"));
         menu.languageManagerInstance = Share(Child<LanguageManager>(menu, "LanguagePage"));
@@ -130,6 +134,7 @@ public static partial class Scene
         string[] metaFlow = { "Play", "Find hats", "Sell hats", "Upgrade hats", "Earn coins", "Let's go!" };
         for (int i = 0; i < metaFlow.Length; i++) Label(canvas.tutorialMetaFlowInstance.tutorialObjectTransforms[i], metaFlow[i]);
         foreach (GameObject page in canvas.eventPanelList.Concat(menu.pages)) page.SetActive(false);
+        menu.shopMenuInstance.upgradeCostumePanelInstance.gameObject.SetActive(false);
         roots.Remove(menu.gameObject);
     }
 

@@ -63,6 +63,8 @@ public static partial class Scene
         tower.smokePuffCustomerChangePrefab = shopSmokePuffChange;
         tower.smokePuffCustomerHappyPrefab = shopSmokePuffHappy;
         tower.confettiPrefab = shopConfetti;
+        // The player's ball is put on the current floor at Start.
+        Leave(tower, "characterTransform");
 
         Transform interior = Make("Interior", tower.transform).transform;
         tower.shopFloor = Enumerable.Range(0, 3).Select(i => (FloorController)ShopFloor(interior, (Shop.ShopFloor)i, save,
@@ -103,7 +105,7 @@ public static partial class Scene
         floor.hatShelfTransform = hats.Select((h, i) => Make("Shelf" + (i + 1), floor.transform).transform).ToArray();
         floor.hatShelfPrefabList = hats.Select(h => shopShelfPrefab).ToArray();
         floor.hatShelfEmptyPrefab = shopEmptyShelfPrefab;
-        floor.playerTransform = ShopMarker(floor, "Player");
+        floor.playerTransform = ShopMarker(floor, "PlayerSpot");
         floor.customerTransform = ShopMarker(floor, "Customer");
         floor.openSignAnimator = Make("OpenSign", floor.transform).AddComponent<Animator>();
         floor.smokePuffInteriorPrefab = shopSmokePuffInterior;
@@ -146,7 +148,7 @@ public static partial class Scene
         InteriorObjectController deco = Make("Decoration", item.transform).AddComponent<InteriorObjectController>();
         deco.gameObject.AddComponent<UpgradableInteriorItemController>();
         deco.appearParticle = shopAppearParticle;
-        Make("ParticleSpot", deco.transform);
+        deco.particleTransform = Make("ParticleSpot", deco.transform).transform;
         return item.gameObject;
     }
 
@@ -285,8 +287,7 @@ public static partial class Scene
     {
         orders.startOfNonTutorialIndex = 2;
         // No customer and no set until the manager picks them (after the tutorials).
-        orders.customerInstance = ShopEmpty<CharacterBallController>();
-        orders.currentCustomerOrderSet = ShopEmpty<CustomerOrderSet>();
+        Leave(orders, "customerInstance", "currentCustomerOrderSet");
         orders.customerOrderSetList = new[]
         {
             OrderSet(1, (Tier.Type.COMMON, 3, 5)),
@@ -309,14 +310,5 @@ public static partial class Scene
             return order;
         }).ToArray();
         return set;
-    }
-
-    /// <summary>A reference the scene leaves empty: a destroyed object, which the code reads as null
-    /// (Unity's missing reference) and the placeholder filling leaves alone.</summary>
-    static T ShopEmpty<T>() where T : Component
-    {
-        T none = Prefab<T>("None");
-        Object.DestroyImmediate(none.gameObject);
-        return none;
     }
 }

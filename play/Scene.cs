@@ -20,6 +20,7 @@ public static partial class Scene
     static readonly List<GameObject> inactive = new List<GameObject>();
     static readonly Dictionary<Type, Component> shared = new Dictionary<Type, Component>();
     static readonly HashSet<Component> filled = new HashSet<Component>();
+    static readonly HashSet<(Component, string)> left = new HashSet<(Component, string)>();
 
     /// <summary>Builds the scene and activates it in the order the game's scripts expect.</summary>
     public static void Build()
@@ -28,8 +29,11 @@ public static partial class Scene
         inactive.Clear();
         shared.Clear();
         filled.Clear();
+        left.Clear();
         assets = Make("Assets", null).transform;
         assets.gameObject.SetActive(false);
+        // Prefabs are assets: what outlives a scene load (the hat and character managers) keeps them.
+        Object.DontDestroyOnLoad(assets);
         BuildScene();
         foreach (GameObject root in roots.Concat(inactive).ToList()) FillAll(root);
         FillAll(assets.gameObject);
@@ -58,6 +62,12 @@ public static partial class Scene
         for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component) && t != null; t = t.BaseType)
             if (!shared.ContainsKey(t)) shared[t] = c;
         return c;
+    }
+
+    /// <summary>Reference fields that the scene leaves empty (the game sets them itself).</summary>
+    static void Leave(Component c, params string[] fields)
+    {
+        foreach (string f in fields) left.Add((c, f));
     }
 
     static T Child<T>(Component parent, string name) where T : Component => Make(name, parent.transform).AddComponent<T>();
@@ -112,6 +122,8 @@ public static partial class Scene
                 if (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(HideInInspector))) continue;
                 object value = f.GetValue(c);
                 Type ft = f.FieldType;
+                if (left.Contains((c, f.Name))) continue;
+                if (value is Color[] colors && colors.Length == 0) f.SetValue(c, Enumerable.Repeat(Color.white, SlotCount).ToArray());
                 if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()))
                 {
                     if (value != null && ((Array)value).Length > 0) continue;
@@ -132,6 +144,7 @@ public static partial class Scene
         (typeof(CanvasManager), "lifeHolderTransform", new[] { typeof(CanvasGroup) }),
         (typeof(ShopMenuController), "speechBubbleRT", new[] { typeof(MyButton) }),
         (typeof(UpgradeMenuInteriorController), "starImageList", new[] { typeof(UnityEngine.UI.Shadow) }),
+        (typeof(BenefitsContentController), "starImageList", new[] { typeof(UnityEngine.UI.Shadow) }),
         (typeof(ShopMenuController), "starImageList", new[] { typeof(UnityEngine.UI.Shadow) }),
         (typeof(Component), "newText", new[] { typeof(Animator) }),
         (typeof(Component), "AnimCG", new[] { typeof(Animator) }),

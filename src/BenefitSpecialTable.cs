@@ -13,5 +13,6 @@ public class BenefitSpecialTable : Benefit
 
     public override void ExecuteBenefit()
     {
+        GameManager.FasterCountdownForSpecialTable = percentageFaster;
     }
 }

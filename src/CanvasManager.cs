@@ -255,8 +255,7 @@ public class CanvasManager : MonoBehaviour {
             shopNotifBadge.SetActive(false);
         }
 
-        // Runs on every refresh once floor upgrades pass 2, so the sale timer may be started again
-        // each time.
+        // Runs on every refresh once floor upgrades pass 2; the sale timer starts only the first time.
         if (GameManager.instance.shopTowerInstance.GetNumberOfFloorUpgrades() > 2)
         {
             Purchaser.StartSpecialOfferSaleTimerNow();

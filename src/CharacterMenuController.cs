@@ -48,6 +48,7 @@ public class CharacterMenuController : MonoBehaviour
         {
             var cacheCharacter =
                 Instantiate(characterContentPrefab, characterContentTransform);
+            cacheCharacter.characterPanelInstance = GameManager.instance.canvasMgrInstance.characterPanelInstance;
 
             // A card is marked equipped where its index equals mainCharacterIndex, so in random
             // mode (-1) no card is marked.

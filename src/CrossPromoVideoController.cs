@@ -52,6 +52,8 @@ public class CrossPromoVideoController : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+        nextCrossPromoGameIndex = PlayerPrefs.GetInt("nextCrossPromoGameIndex");
+        CheckShouldUpdateTextFromServer();
     }
 
     /// <summary>

@@ -720,7 +720,7 @@ public class GameManager : MonoBehaviour
 		// The best score is written and reported on every game over, including ones that will be
 		// continued, since it was already raised live in ExtraScore.
 		ObscuredPrefs.SetInt("BestScore", instance.bestScore);
-		GameSingleton.ReportScoreToLeaderboard(instance.bestScore, "YOUR_LEADERBOARD_ID");
+		GameSingleton.ReportScoreToLeaderboard(instance.bestScore, CONSTANTS.LEADERBOARD_BEST_SCORE);
 		instance.currentState = GameState.GameOverState;
 		// Offers a continue until maxContinueAmount is used up; after that the game goes to
 		// missions and rewards. The tutorial states set the maximum to 0, so the first games never
@@ -868,10 +868,9 @@ public class GameManager : MonoBehaviour
 		_date = _date.AddDays(1);
 		DateTime _TomorrowDate = new DateTime(_date.Year, _date.Month, _date.Day, 10, 0, 0);
 		TimeSpan difference = _TomorrowDate - System.DateTime.Now;
-		// This uses only the hours, minutes and seconds of the gap, dropping whole days. For
-		// example, at 09:00 the target is 10:00 the next day, a gap of 1 day 1 hour, which gives
-		// 3600 seconds. The value is clamped to at least 1 second.
-		var totalSecsToTomorrowMorning = Mathf.Max( difference.Hours * 3600 + difference.Minutes * 60 + difference.Seconds, 1);
+		// Whole seconds of the gap: at 09:00 the target is 10:00 the next day, 1 day 1 hour, which
+		// gives 90000 seconds. The value is clamped to at least 1 second.
+		var totalSecsToTomorrowMorning = Mathf.Max( difference.Days * 86400 + difference.Hours * 3600 + difference.Minutes * 60 + difference.Seconds, 1);
 
 		this.RegisterForLocalNotification(totalSecsToTomorrowMorning, "Infinite Pool", I2.Loc.LocalizationManager.GetTranslation("A customer is here! Complete their order to collect handsome rewards.", true, 0, true, false, null, null));
 
@@ -879,6 +878,7 @@ public class GameManager : MonoBehaviour
 
 	private void RegisterForLocalNotification(float time, string title, string message)
 	{
+		localNotificationInstance.RegisterForLocalNotification(time, title, message);
 	}
 
 	/// <summary>

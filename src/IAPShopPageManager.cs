@@ -377,12 +377,16 @@ public class IAPShopPageManager : MenuController
     }
 
     /// <summary>
-    /// Any value other than RARE_GOLD is treated as a common capsule. If the currency cannot be
-    /// reduced, nothing happens here.
+    /// Any value other than RARE_GOLD is treated as a common capsule. If a capsule page can't be
+    /// shown now or the currency cannot be reduced, nothing happens here.
     /// </summary>
     public void OnPressBuyCapsule(int capsuleType)
     {
         SoundManager.PlayTapSFX();
+        if (!GameManager.CanShowUnlockCapsulePage())
+        {
+            return;
+        }
         if (capsuleType == (int)Capsule.Type.RARE_GOLD)
         {
             if (GameManager.ReduceGemBy(100))

@@ -137,13 +137,15 @@ public class MissionManager : MonoBehaviour
 
 	/// <summary>
 	/// The tutorial missions given so far are those paid plus those in a slot, so the next one is
-	/// found by counting. After them, any mission not already in a slot, at random.
+	/// found by counting. Once they are all paid, any mission not already in a slot, at random.
 	/// </summary>
 	private Mission PickNewMission()
 	{
 		int tutorialIndex = PlayerPrefs.GetInt(CONSTANTS.TUTORIAL_MISSION_PROGRESS, 0) + activeMissionList.Count(m => tutorialMissionList.Contains(m));
 		if (tutorialIndex < tutorialMissionList.Length)
 			return tutorialMissionList[tutorialIndex];
+		if (!IsMissionTutorialCompleted())
+			return null;
 
 		List<Mission> freeMissionList = missionList.Where(m => !activeMissionList.Contains(m)).ToList();
 		return freeMissionList.Count > 0 ? freeMissionList[UnityEngine.Random.Range(0, freeMissionList.Count)] : null;

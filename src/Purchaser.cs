@@ -117,6 +117,7 @@ public class Purchaser : MonoBehaviour, IStoreListener
         // call.
         DateTime nowPlusDelay = UnbiasedTime.Instance.Now().AddSeconds(instance.durationForInitialSpecialBundleOffer);
         instance.saleEndTime = nowPlusDelay;
+        instance.specialOfferHasStarted = true;
         // Persisted in the same FileTime string form that Awake and GetSaleTimeRemaining read
         // back.
         PlayerPrefs.SetString("TimeEndSale", instance.saleEndTime.ToFileTime().ToString());
@@ -348,9 +349,6 @@ public class Purchaser : MonoBehaviour, IStoreListener
     public static void RestorePurchases()
     {
         SoundManager.PlayTapSFX();
-        // The flag stays set after the restore finishes, and only BuyInAppProductID clears it
-        // again. Until then, every purchase event is treated as a restore.
-        instance.isRestoring = true;
         if (!instance.IsInitialized())
         {
             Debug.Log("got into not initialized");
@@ -371,10 +369,12 @@ public class Purchaser : MonoBehaviour, IStoreListener
         {
             Debug.Log("got into restoring");
             IAppleExtensions appleExtensions = m_StoreExtensionProvider.GetExtension<IAppleExtensions>();
-            // The callback only hides the overlay. Each restored product arrives separately
-            // through ProcessPurchase.
+            // Purchase events count as restores until the callback, which also hides the overlay.
+            // Each restored product arrives separately through ProcessPurchase.
+            instance.isRestoring = true;
             appleExtensions.RestoreTransactions((bool result) =>
             {
+                instance.isRestoring = false;
                 GameManager.instance.canvasMenuInstance.settingMgrInstance.HidePurchaseOverlay();
                 Debug.Log("RestorePurchases continuing: " + result + ". If no further messages, no purchases available to restore.");
             });

@@ -416,6 +416,7 @@ public class ShopFloorController : FloorController
 		}
 
 		floorLevel++;
+		benefitList[floorLevel].ExecuteBenefit();
 
 		ShowNewShelf();
 

@@ -58,6 +58,15 @@ public class ShopTowerManager : MonoBehaviour {
         UpdateExteriorAnimation();
         UpdateCharacterTransform();
         UpdateCustomerTransform();
+
+        // The benefits of each floor's reached levels take effect; an upgrade runs its new one.
+        for (int i = shopFloorStartingIndex; i <= currentInteriorShopLevel; i++)
+        {
+            for (int level = 0; level <= shopFloor[i].floorLevel; level++)
+            {
+                shopFloor[i].GetUpgradeBenefitList()[level].ExecuteBenefit();
+            }
+        }
     }
 
     public string savedFileName = "ShopTowerFile";

@@ -38,7 +38,7 @@ public class SubscriptionPanelController : MenuController
     /// </summary>
     private void FetchPrice()
     {
-        string priceMembership = Purchaser.GetPriceForProductID("com.samplestudio.sp.infinitepool.royal");
+        string priceMembership = Purchaser.GetPriceForProductID(CONSTANTS.STORE_SUBSCRIPTION);
         subscriptionInformationText.text = string.Format(goldMembershipDescription, priceMembership);
         subscriptionButtonWeeklyPriceText.text = string.Format(priceMembershipDescription, priceMembership);
     }
@@ -98,13 +98,13 @@ public class SubscriptionPanelController : MenuController
     public void OnPressPrivacyPolicyButton()
     {
         SoundManager.PlayTapSFX();
-        Application.OpenURL("https://www.samplestudio.example/privacy-policy");
+        Application.OpenURL("https://www.kisekigames.com/privacy-policy");
     }
 
     public void OnPressTermsOfUseButton()
     {
         SoundManager.PlayTapSFX();
-        Application.OpenURL("https://www.samplestudio.example/tos");
+        Application.OpenURL("https://www.kisekigames.com/tos");
     }
 
     void OnDisable()
@@ -140,7 +140,7 @@ public class SubscriptionPanelController : MenuController
         SoundManager.PlayTapSFX();
         // The overlay blocks input until the store reports success or failure.
         SetAllButtonsEnable(false);
-        Purchaser.BuyInAppWithCallBack("com.samplestudio.sp.infinitepool.royal", PurchaseSuccessful, PurchaseFail);
+        Purchaser.BuyInAppWithCallBack(CONSTANTS.STORE_SUBSCRIPTION, PurchaseSuccessful, PurchaseFail);
     }
 
     void SetAllButtonsEnable(bool input)
@@ -169,7 +169,7 @@ public class SubscriptionPanelController : MenuController
         // This refresh runs before activation, so the UpdateButtons below is what swaps the button
         // for the tick.
         SetAllButtonsEnable(true);
-        if (productID == "com.samplestudio.sp.infinitepool.royal")
+        if (productID == CONSTANTS.STORE_SUBSCRIPTION)
         {
             Purchaser.ActivateSubscriptionMode();
         }

@@ -26,6 +26,7 @@ public class UILogin : MonoBehaviour
 
     public void GameContinue()
     {
+        CanvasManager.IsShowPolicy = true;
         canvasManager.loginPrefab.SetActive(false);
     }
     

@@ -1,0 +1,417 @@
+using System.Linq;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The run: shooting, sinking, special balls, pickups, the course, game over, hats, tutorials, pause.</summary>
+public class RunTests : GameTest
+{
+    /// <summary>A save past the tutorials with these missions in its slots, then Play on the main menu.</summary>
+    void Play(params string[] missions)
+    {
+        for (int i = 0; i < missions.Length; i++) PlayerPrefs.SetString("MissionSlot" + i, missions[i]);
+        LaunchPastTutorials();
+        Run("press CanvasManager.OnPressPlayButton");
+        Frames(150);
+    }
+
+    /// <summary>
+    /// A drag down of that many pixels and release: 250 is full power and rolls about 50 ahead; the
+    /// default stays short of the next zone's spawn trigger, so the course holds no special balls.
+    /// </summary>
+    void Shoot(int drag = 100, int frames = 30)
+    {
+        Run("touch down 500 500");
+        Run("touch move 500 " + (500 - drag));
+        Run("touch up 500 " + (500 - drag));
+        Frames(frames);
+    }
+
+    void Sink(string ball, string hole = "Hole")
+    {
+        Run("visible " + ball);
+        Run("collide " + ball + " Player");
+        Run("enter " + hole + " " + ball);
+        Frames(5);
+    }
+
+    /// <summary>Lays one of the course's table groups (or an event table) ahead, as CourseManager does.</summary>
+    static GameObject Table(string name)
+    {
+        GameObject prefab = GameManager.instance.courseManagerInstance.tableDifficultyList.SelectMany(d => d.tablePrefab)
+            .Concat(Scene.SportTables.Values).First(t => t.name == name);
+        return Object.Instantiate(prefab, new Vector3(0, 0, 300), Quaternion.identity);
+    }
+
+    static int Progress<T>() where T : Mission => Find<T>().progressAmount;
+
+    static int Stock(Costume.ID id) => CostumeManager.GetStockLevelForCostumeID(id);
+
+    static float PlayerZ => GameManager.instance.playerInstance.transform.position.z;
+
+    [Fact]
+    public void DragAndReleaseShootsTheBallForAShot()
+    {
+        Play();
+        Shoot();
+        Assert.Equal(GameManager.GameState.PlayState, GameManager.CurrentState);
+        Assert.Equal(4, GameManager.CurrentLife);
+        Assert.Contains("lifeText: 4", Texts());
+        Assert.True(PlayerZ > 10);
+    }
+
+    [Fact]
+    public void AShortDragOrAnEmptyShotCountDoesNotShoot()
+    {
+        Play();
+        Shoot(40);
+        Assert.Equal(5, GameManager.CurrentLife);
+        Assert.Equal(0, PlayerZ);
+        for (int i = 0; i < 5; i++) Shoot(150, 5);
+        float z = PlayerZ;
+        Shoot(150, 5);
+        Assert.Equal(0, GameManager.CurrentLife);
+        Assert.True(PlayerZ - z < 2);
+    }
+
+    [Fact]
+    public void SinkingABallScoresWithTheComboAndFiresTheDropEvents()
+    {
+        Play("MissionDropBall", "MissionDropSpecificBall", "MissionDropBallGlowingHole");
+        Shoot();
+        Shoot();
+        Sink("TargetBallNormal(Clone)");
+        Sink("TargetBallNormal(Clone)");
+        Frames(40);
+        Assert.Equal(3, GameManager.Score); // 1 + 1, and the combo's +1
+        Assert.Equal(1, GameManager.ComboMultiplier);
+        Assert.Equal(5, GameManager.CurrentLife);
+        Assert.Contains("scoreText: 3", Texts());
+        Assert.Contains("messageText: COMBO", Texts());
+        Assert.Equal(2, Progress<MissionDropBall>());
+        Table("TableGroupBombs");
+        Frames(2);
+        Sink("TargetBallBomb(Clone)");
+        Assert.Equal(1, Progress<MissionDropSpecificBall>());
+        Assert.Equal(0, Progress<MissionDropBallGlowingHole>());
+    }
+
+    [Fact]
+    public void ABallHitByABombCountsForTheBombMission()
+    {
+        Play("MissionDropBallUsingBomb");
+        Shoot();
+        Table("TableGroupBombs");
+        Frames(2);
+        Run("visible TargetBallBomb(Clone)");
+        Run("visible TargetBallNormal(Clone)");
+        Sink("TargetBallNormal(Clone)");
+        Assert.Equal(0, Progress<MissionDropBallUsingBomb>());
+        Run("collide TargetBallNormal(Clone) TargetBallBomb(Clone)");
+        Sink("TargetBallNormal(Clone)");
+        Assert.Equal(1, Progress<MissionDropBallUsingBomb>());
+    }
+
+    [Fact]
+    public void ACoinBallPaysAndADoubleLifeHoleGivesTwoShotsOnce()
+    {
+        Play("MissionDropBallGlowingHole");
+        Shoot();
+        Shoot();
+        Shoot();
+        Table("TableGroupCoin");
+        Frames(2);
+        Sink("TargetBallCoin(Clone)");
+        Assert.Equal(3, GameManager.Coin);
+        Assert.Contains("coinText: 3", Texts());
+        Assert.Equal(3, GameManager.CurrentLife);
+        Host.Named("Hole").GetComponent<HoleController>().SpawnDoubleLife();
+        Sink("TargetBallNormal(Clone)");
+        Assert.Equal(5, GameManager.CurrentLife);
+        Assert.False(Host.Named("Hole").GetComponent<HoleController>().isDoubleLife);
+        Assert.Equal(1, Progress<MissionDropBallGlowingHole>());
+    }
+
+    [Fact]
+    public void ABallAlreadyCountedScoresNothingMore()
+    {
+        Play();
+        Shoot();
+        GameObject ball = Host.Named("TargetBallNormal(Clone)");
+        Sink("TargetBallNormal(Clone)");
+        PlayerLoop.SendMessageTo(Host.Named("Hole"), "OnTriggerEnter", ball.GetComponent<Collider>());
+        Frames(5);
+        Assert.Equal(1, GameManager.Score);
+    }
+
+    [Fact]
+    public void SpecialBallsPlayTheirPart()
+    {
+        Play("MissionTriggerBomb");
+        Shoot();
+        Table("TableGroupBombs");
+        Table("TableGroupGhosts");
+        Table("TableGroupPortal");
+        Frames(2);
+        GameObject bomb = Host.Named("TargetBallBomb(Clone)"), ghost = Host.Named("TargetBallGhost(Clone)"), normal = Host.Named("TargetBallNormal(Clone)");
+        TargetBallShield shield = Find<TargetBallShield>();
+        TargetBallSpiky spiky = Find<TargetBallSpiky>();
+        foreach (string ball in new[] { "Bomb", "Ghost", "Shield", "Angry", "Normal" }) Run("visible TargetBall" + ball + "(Clone)");
+        Run("collide TargetBallBomb(Clone) Player");
+        Run("collide TargetBallGhost(Clone) Player");
+        Run("collide TargetBallAngry(Clone) TargetBallNormal(Clone)");
+        Frames(90);
+        Assert.Equal(1, Progress<MissionTriggerBomb>());
+        Assert.False(bomb.activeSelf); // blinked, then blew up
+        Assert.False(ghost.activeSelf); // faded once it stopped
+        Assert.False(normal.activeSelf); // the angry ball knocked it out
+        Assert.True(shield.shieldOn);
+        Assert.Equal(RigidbodyConstraints.FreezeAll, spiky.GetComponent<Rigidbody>().constraints);
+    }
+
+    [Fact]
+    public void SportsBallsOnEventTablesCountForTheEvent()
+    {
+        Play();
+        Shoot();
+        Table("SoccerTable");
+        Table("GolfTable");
+        Frames(2);
+        int progress = Find<SpecialEventController>().progressAmount;
+        Sink("TargetBallSoccer(Clone)", "SoccerTable(Clone)/Hole");
+        Assert.Equal(progress + 1, Find<SpecialEventController>().progressAmount);
+        Sink("TargetBallGolf(Clone)", "GolfTable(Clone)/Hole");
+        Assert.Contains("HOLE IN ONE!!!", Texts());
+    }
+
+    [Fact]
+    public void CoinsAndGemsOnTheCourseArePickedUp()
+    {
+        Play("MissionCollectCoin", "MissionCollectGem");
+        Shoot();
+        GameObject gem = GameManager.instance.poolingManagerInstance.GetPooledPickup(Pickup.Type.Gem);
+        gem.transform.position = new Vector3(0, 0, 10);
+        gem.SetActive(true);
+        Run("visible Coin(Clone)");
+        Run("enter Coin(Clone) Player");
+        Run("enter Gem(Clone) Player");
+        Frames(30);
+        Assert.Equal(1, GameManager.Coin);
+        Assert.Equal(1, GameManager.Gem);
+        Assert.Contains("coinText: 1", Texts());
+        Assert.Contains("gemText: 1", Texts());
+        Assert.Equal(1, Progress<MissionCollectCoin>());
+        Assert.Equal(1, Progress<MissionCollectGem>());
+        Assert.Equal(1, ObscuredPrefs.GetInt("CoinCollected", 0));
+    }
+
+    [Fact]
+    public void PassingSpawnTriggersBuildsZonesAndChangesTheWeather()
+    {
+        Play();
+        int tables = Object.FindObjectsOfType<TableGroupManager>().Length;
+        Shoot(250, 240);
+        Assert.True(Object.FindObjectsOfType<TableGroupManager>().Length >= tables + 3);
+        Assert.Contains("zoneText: Zone 2", Texts());
+        Shoot(250, 240);
+        Assert.True(GameManager.Distance > 90);
+        Assert.True(GameManager.instance.cameraInstance.rainFX.isPlaying);
+    }
+
+    [Fact]
+    public void HazardsRunWhenThePlayerReachesThem()
+    {
+        Play();
+        Shoot();
+        GameObject hazards = Table("TableGroupHazards");
+        Frames(2);
+        Transform laser = hazards.GetComponentInChildren<EnemyLaserChildrenController>().transform;
+        Run("enter LaserTrigger Player");
+        Run("enter Switch Player");
+        Run("enter Crates Player");
+        Run("enter River Player");
+        Frames(200);
+        Assert.NotEqual(Vector3.zero, laser.localScale);
+        Assert.Equal(-10, hazards.GetComponentInChildren<SwitchManager>().doorLeft.position.x);
+        Assert.Null(GameObject.Find("Crates"));
+        Assert.NotNull(GameObject.Find("WaterSplashParticle(Clone)"));
+        Run("enter Hole Player");
+        Run("enter BelowGround Player");
+        Frames(400);
+        Assert.Contains("gameOverText: GAME OVER", Texts());
+    }
+
+    void OutOfShots()
+    {
+        for (int i = 0; i < 5; i++) Shoot(100, 2);
+        Frames(400);
+        Assert.Equal(GameManager.GameState.GameOverState, GameManager.CurrentState);
+    }
+
+    [Fact]
+    public void OutOfShotsOffersAContinueThatAnAdPays()
+    {
+        Play();
+        OutOfShots();
+        Assert.Contains("subtitleText: 3 SHOTS", Texts());
+        Assert.Contains("continueCostText: 10", Texts());
+        Run("press ContinueMenuController.OnPressWatchAdsToContinue");
+        Frames(60);
+        Assert.Equal(GameManager.GameState.ContinueSuccessState, GameManager.CurrentState);
+        Assert.Equal(3, GameManager.ExtraLifeForContinue);
+    }
+
+    [Fact]
+    public void GemsOrABoughtFreeContinuePayForAContinue()
+    {
+        Play();
+        OutOfShots();
+        Run("press ContinueMenuController.OnPressPayCoinToContinue");
+        Assert.Contains("feedbackText: Not enough gems", Texts());
+        Assert.Equal(GameManager.GameState.GameOverState, GameManager.CurrentState);
+        ObscuredPrefs.SetInt("GemCollected", 15);
+        Play();
+        OutOfShots();
+        Run("press ContinueMenuController.OnPressPayCoinToContinue");
+        Assert.Equal(5, GameManager.Gem);
+        Assert.Equal(GameManager.GameState.ContinueSuccessState, GameManager.CurrentState);
+        ObscuredPrefs.SetBool("HasPurchasedFreeContinue", true);
+        Play();
+        OutOfShots();
+        Assert.True(Find<ContinueMenuController>().continueButtonList[2].activeSelf);
+        Run("press ContinueMenuController.OnPressFreeToContinue");
+        Assert.Equal(GameManager.GameState.ContinueSuccessState, GameManager.CurrentState);
+    }
+
+    [Fact]
+    public void TurningDownTheContinueShowsTheResultAndRestartStartsOver()
+    {
+        Play();
+        Shoot();
+        Sink("TargetBallNormal(Clone)");
+        OutOfShots();
+        Run("press ContinueMenuController.OnPressRejectButton");
+        Frames(60);
+        Assert.Contains("gameOverText: OUT OF SHOTS", Texts());
+        Assert.Equal(1, ObscuredPrefs.GetInt("BestScore", 0));
+        Run("press ResultMenuController.OnPressRestartButton");
+        Frames(120);
+        Assert.Equal(GameManager.GameState.ExteriorShopState, GameManager.CurrentState);
+        Assert.Equal(0, GameManager.Score);
+        Assert.Contains("Best: 1", Texts());
+    }
+
+    [Fact]
+    public void TheFirstRunsOfferNoContinue()
+    {
+        PlayerPrefsX.SetBool("TapToStopBall", true);
+        Launch();
+        OutOfShots();
+        Assert.Contains("gameOverText: OUT OF SHOTS", Texts());
+    }
+
+    /// <summary>A ball ahead that rolled a hat, as the course's spawners do on a lucky roll.</summary>
+    void SinkABallWithAHat()
+    {
+        Table("TableGroupNormal");
+        Frames(2);
+        Find<TargetBall>().SpawnCostume();
+        Sink("TargetBallNormal(Clone)");
+    }
+
+    [Fact]
+    public void HatsWonInARunGoIntoStockAndANewHatShowsItsUnlockPage()
+    {
+        PlayerPrefsX.SetBool("TapToStopBall", true);
+        PlayerPrefsX.SetBool("GameplayObjective", true);
+        Launch();
+        Shoot();
+        SinkABallWithAHat();
+        Assert.Equal(1, Stock(Costume.ID.Costume01));
+        Assert.True(CostumeManager.IsCostumeUnlocked(Costume.ID.Costume01));
+        Assert.Equal(GameManager.GameState.PauseState, GameManager.CurrentState);
+        Assert.Contains("nameText: Hat 1", Texts());
+        Run("press UnlockPageController.OnPressPlayButton");
+        Frames(30);
+        Assert.Equal(GameManager.GameState.PlayState, GameManager.CurrentState);
+        Assert.Equal(Costume.ID.Costume01, CostumeManager.GetMainCostumeID());
+        SinkABallWithAHat();
+        Assert.Equal(2, Stock(Costume.ID.Costume01));
+        Assert.Equal(1, GameManager.NumberOfNewCostume);
+        Launch();
+        Assert.Equal(2, Stock(Costume.ID.Costume01));
+    }
+
+    [Fact]
+    public void TheEquippedHatsAbilitiesApplyWhenARunStarts()
+    {
+        LaunchPastTutorials();
+        CostumeManager.SetMainCostume(Costume.ID.Costume01);
+        Play();
+        Assert.Equal(6, GameManager.CurrentLife);
+        Assert.Contains("maxLifeText: /6", Texts());
+    }
+
+    [Fact]
+    public void FirstTimeTutorialsAdvanceAndAreRemembered()
+    {
+        Frames(240);
+        Run("press TutorialStopTheBallController.OnPressNextButton");
+        Run("press TutorialStopTheBallController.OnPressOKButton");
+        Frames(10);
+        Assert.Equal(Tutorial.State.GameplayObjective, Find<FirstTimeFlowManager>().tutorialState);
+        Launch();
+        Assert.Equal(GameManager.GameState.ReadyToPlayState, GameManager.CurrentState);
+        Assert.DoesNotContain("Drag and release", Texts());
+        Shoot();
+        Table("TableGroupNormal");
+        Frames(2);
+        Find<TargetBall>().SpawnCostume();
+        Shoot(250, 240);
+        Assert.Contains("Knock the balls with hats into the holes", Texts());
+        Run("press TutorialGameObjectiveController.OnPressOKButton");
+        Frames(10);
+        Assert.Equal(Tutorial.State.HaveNotFoundAHat, Find<FirstTimeFlowManager>().tutorialState);
+        CostumeManager.UnlockCostumeWithID(Costume.ID.Costume01);
+        Launch();
+        Assert.Contains("You found a hat! Sell it in your shop", Texts());
+        PlayerPrefsX.SetBool("HasCompletedOpenStore", true);
+        PlayerPrefsX.SetBool("HasCompletedFoundAHat", true);
+        Launch();
+        Frames(30);
+        Run("press TutorialMetaFlowController.OnPressLetsGoButton");
+        Launch();
+        Assert.Equal(Tutorial.State.Completed, Find<FirstTimeFlowManager>().tutorialState);
+    }
+
+    [Fact]
+    public void PauseStopsTheRunAndItsSettingsAreRemembered()
+    {
+        Play();
+        Shoot();
+        Run("press CanvasManager.OnPressPauseButton");
+        Assert.Equal(0, Time.timeScale);
+        float z = PlayerZ;
+        Frames(30);
+        Assert.Equal(z, PlayerZ);
+        Run("press PauseMenuController.OnPressSFXOnButton");
+        Run("press PauseMenuController.OnPressMusicOnButton");
+        Run("press PauseMenuController.OnPressVibrateButton False");
+        Run("press PauseMenuController.OnPressAimButton");
+        Run("press PauseMenuController.OnPressResumeGame");
+        Assert.Equal(GameManager.GameState.PlayState, GameManager.CurrentState);
+        Assert.False(GameManager.instance.playerInstance.aimBallTransform.gameObject.activeSelf);
+        Launch();
+        Assert.False(SoundManager.IsSFXOn || SoundManager.IsMusicOn || GameSingleton.IsVibrateOn || GameSingleton.IsAimeOn);
+        Run("press CanvasManager.OnPressSettingButton");
+        Run("press SettingManager.OnPressMusicButton True");
+        Launch();
+        Assert.True(SoundManager.IsMusicOn);
+        Run("press CanvasManager.OnPressPlayButton");
+        Frames(150);
+        Run("press CanvasManager.OnPressPauseButton");
+        Run("press PauseMenuController.OnPressRestartButton");
+        Frames(60);
+        Assert.Equal(GameManager.GameState.ExteriorShopState, GameManager.CurrentState);
+    }
+}
