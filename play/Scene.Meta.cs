@@ -1,7 +1,7 @@
-// The meta parts: what the event's hat and character rewards give and the event panel's three
-// rewards, the free gift's wait and the
-// gem price of its continue, the characters of the collection panel, and the shop canvas's
-// character menu, the capsule page's flash.
+// The meta parts: what the event's hat and character rewards give, the event panel's three
+// rewards, the free gift's wait and the gem price of its continue, the collection panel's
+// characters, the new character page's parts, the shop canvas's character menu and the capsule
+// page's flash.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -24,6 +24,8 @@ public static partial class Scene
         canvas.freeGiftInstance.freeGiftInEverySeconds = 3600;
         canvas.continueFreeGiftInstance = Child<ContinueFreeGiftMenuController>(canvas, "ContinueFreeGift");
         canvas.continueFreeGiftInstance.gemCost = 5;
+        UnlockCharacterPageController unlockPage = canvas.unlockCharacterPageInstance = Child<UnlockCharacterPageController>(canvas, "UnlockCharacterPage");
+        unlockPage.objects = Enumerable.Range(0, 7).Select(i => Make("Part" + i, unlockPage.transform).GetComponent<RectTransform>()).ToArray();
         canvas.characterPanelInstance = Share(Child<CharacterPanelController>(canvas, "CharacterPanel"));
         canvas.characterPanelInstance.characterBallList = characters.characterList;
         CapsuleUnlockingController capsules = (CapsuleUnlockingController)shared[typeof(CapsuleUnlockingController)];

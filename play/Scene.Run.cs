@@ -1,4 +1,6 @@
-// The run's parts: the player ball's rolling, the HUD's pooled pop-ups and the continue menu.
+// The run's parts: the player ball's rolling, the HUD's pooled pop-ups, the continue menu and
+// the new hat's page.
+using System.Linq;
 using UnityEngine;
 
 public static partial class Scene
@@ -18,5 +20,8 @@ public static partial class Scene
         canvas.continueMenuInstance = Child<ContinueMenuController>(canvas, "ContinueMenu");
         canvas.continueMenuInstance.extraLifeAmount = new[] { 3, 2, 1 };
         canvas.continueMenuInstance.baseGemCost = 10;
+        // The new hat's page animates its eight parts.
+        canvas.unlockCostumePageInstance = Child<UnlockPageController>(canvas, "UnlockHatPage");
+        canvas.unlockCostumePageInstance.objects = Enumerable.Range(0, 8).Select(i => Make("Part" + i, canvas.unlockCostumePageInstance.transform).GetComponent<RectTransform>()).ToArray();
     }
 }

@@ -286,6 +286,10 @@ public static partial class Scene
     static void CustomerOrders(CustomerOrderManager orders)
     {
         orders.startOfNonTutorialIndex = 2;
+        // The shop's order menu: closed until the customer's bubble opens it.
+        ShopMenuController shop = (ShopMenuController)shared[typeof(ShopMenuController)];
+        shop.customerOrderMenuInstance = Child<CustomerOrderMenuController>(shop, "CustomerOrderMenu");
+        shop.customerOrderMenuInstance.gameObject.SetActive(false);
         // No customer and no set until the manager picks them (after the tutorials).
         Leave(orders, "customerInstance", "currentCustomerOrderSet");
         orders.customerOrderSetList = new[]

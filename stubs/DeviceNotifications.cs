@@ -10,6 +10,8 @@ public static class DeviceNotifications
         public DateTime fireTime;
         public string title;
         public string message;
+
+        public override string ToString() => fireTime.ToString("yyyy-MM-dd HH:mm") + " " + title + ": " + message;
     }
 
     /// <summary>Every notification scheduled since the last ClearAll, oldest first.</summary>

@@ -102,7 +102,6 @@ namespace I2.Loc
                     return true;
                 }
             translation = null;
-            if (System.Environment.GetEnvironmentVariable("I2_MISSING") != null) System.Console.Error.WriteLine("MISSING TERM: " + term); // TEMP
             return false;
         }
     }

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public class Object
     {
-        internal bool destroyed;
+        internal bool destroyed, dying;
         string objectName = "";
 
         public virtual string name { get { return objectName; } set { objectName = value; } }

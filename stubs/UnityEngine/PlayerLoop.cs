@@ -85,7 +85,7 @@ namespace UnityEngine
         static List<Behaviour> Running()
         {
             live.RemoveAll(b => b.IsDestroyed);
-            return live.Where(b => b.enabled && !b.IsDestroyed && b.gameObject.activeInHierarchy).ToList();
+            return live.Where(b => b.enabled && !b.IsDestroyed && !b.dying && !b.gameObject.dying && b.gameObject.activeInHierarchy).ToList();
         }
 
         /// <summary>Sends a message (OnTriggerEnter, OnBecameVisible …) to every script on the object; as the
@@ -122,7 +122,12 @@ namespace UnityEngine
             }
         }
 
-        internal static void ScheduleDestroy(Object obj, float t) => toDestroy.Add((obj, Time.time + t));
+        internal static void ScheduleDestroy(Object obj, float t)
+        {
+            toDestroy.Add((obj, Time.time + t));
+            // Destroyed this frame: no Start, Update or other message reaches it any more.
+            if (t <= 0) obj.dying = true;
+        }
 
         static void RunDestroys()
         {

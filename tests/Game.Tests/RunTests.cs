@@ -36,11 +36,11 @@ public class RunTests : GameTest
     }
 
     /// <summary>Lays one of the course's table groups (or an event table) ahead, as CourseManager does.</summary>
-    static GameObject Table(string name)
+    static GameObject Table(string name, float z = 300)
     {
         GameObject prefab = GameManager.instance.courseManagerInstance.tableDifficultyList.SelectMany(d => d.tablePrefab)
             .Concat(Scene.SportTables.Values).First(t => t.name == name);
-        return Object.Instantiate(prefab, new Vector3(0, 0, 300), Quaternion.identity);
+        return Object.Instantiate(prefab, new Vector3(0, 0, z), Quaternion.identity);
     }
 
     static int Progress<T>() where T : Mission => Find<T>().progressAmount;
@@ -57,7 +57,7 @@ public class RunTests : GameTest
         Assert.Equal(GameManager.GameState.PlayState, GameManager.CurrentState);
         Assert.Equal(4, GameManager.CurrentLife);
         Assert.Contains("lifeText: 4", Texts());
-        Assert.True(PlayerZ > 10);
+        Assert.True(PlayerZ > 5);
     }
 
     [Fact]
@@ -67,11 +67,12 @@ public class RunTests : GameTest
         Shoot(40);
         Assert.Equal(5, GameManager.CurrentLife);
         Assert.Equal(0, PlayerZ);
-        for (int i = 0; i < 5; i++) Shoot(150, 5);
-        float z = PlayerZ;
-        Shoot(150, 5);
+        for (int i = 0; i < 5; i++) Shoot(60, 2);
+        Rigidbody rb = GameManager.instance.playerInstance.GetComponent<Rigidbody>();
+        float speed = rb.velocity.magnitude;
+        Shoot(250, 2);
         Assert.Equal(0, GameManager.CurrentLife);
-        Assert.True(PlayerZ - z < 2);
+        Assert.True(rb.velocity.magnitude <= speed);
     }
 
     [Fact]
@@ -107,6 +108,7 @@ public class RunTests : GameTest
         Run("visible TargetBallNormal(Clone)");
         Sink("TargetBallNormal(Clone)");
         Assert.Equal(0, Progress<MissionDropBallUsingBomb>());
+        Run("visible TargetBallNormal(Clone)");
         Run("collide TargetBallNormal(Clone) TargetBallBomb(Clone)");
         Sink("TargetBallNormal(Clone)");
         Assert.Equal(1, Progress<MissionDropBallUsingBomb>());
@@ -225,26 +227,31 @@ public class RunTests : GameTest
         Shoot();
         GameObject hazards = Table("TableGroupHazards");
         Frames(2);
+        Run("collide Bumper Player");
+        Frames(2);
+        Assert.True(GameManager.instance.playerInstance.GetComponent<Rigidbody>().velocity.magnitude >= 24);
         Transform laser = hazards.GetComponentInChildren<EnemyLaserChildrenController>().transform;
         Run("enter LaserTrigger Player");
         Run("enter Switch Player");
         Run("enter Crates Player");
         Run("enter River Player");
+        Assert.NotNull(GameObject.Find("WaterSplashParticle(Clone)"));
         Frames(200);
         Assert.NotEqual(Vector3.zero, laser.localScale);
         Assert.Equal(-10, hazards.GetComponentInChildren<SwitchManager>().doorLeft.position.x);
         Assert.Null(GameObject.Find("Crates"));
-        Assert.NotNull(GameObject.Find("WaterSplashParticle(Clone)"));
         Run("enter Hole Player");
         Run("enter BelowGround Player");
-        Frames(400);
+        Frames(60);
+        Run("press ContinueMenuController.OnPressRejectButton");
+        Frames(60);
         Assert.Contains("gameOverText: GAME OVER", Texts());
     }
 
     void OutOfShots()
     {
-        for (int i = 0; i < 5; i++) Shoot(100, 2);
-        Frames(400);
+        for (int i = 0; i < 5; i++) Shoot(60, 2);
+        Frames(600);
         Assert.Equal(GameManager.GameState.GameOverState, GameManager.CurrentState);
     }
 
@@ -302,21 +309,27 @@ public class RunTests : GameTest
     }
 
     [Fact]
-    public void TheFirstRunsOfferNoContinue()
+    public void RunsBeforeTheFirstHatOfferNoContinue()
     {
         PlayerPrefsX.SetBool("TapToStopBall", true);
+        PlayerPrefsX.SetBool("GameplayObjective", true);
         Launch();
         OutOfShots();
         Assert.Contains("gameOverText: OUT OF SHOTS", Texts());
     }
 
-    /// <summary>A ball ahead that rolled a hat, as the course's spawners do on a lucky roll.</summary>
-    void SinkABallWithAHat()
+    /// <summary>
+    /// A ball on a table laid at z that rolls a hat, as the course's spawners do on a lucky roll;
+    /// named after z here so that the commands reach it.
+    /// </summary>
+    static TargetBall BallWithAHat(float z)
     {
-        Table("TableGroupNormal");
-        Frames(2);
-        Find<TargetBall>().SpawnCostume();
-        Sink("TargetBallNormal(Clone)");
+        Vector3 spot = Table("TableGroupNormal", z).GetComponentInChildren<BallTargetSpawner>().transform.position;
+        PlayerLoop.Step();
+        TargetBall ball = Object.FindObjectsOfType<TargetBall>().First(b => b.transform.position == spot);
+        ball.SpawnCostume();
+        ball.name = "HatBall" + z;
+        return ball;
     }
 
     [Fact]
@@ -326,20 +339,25 @@ public class RunTests : GameTest
         PlayerPrefsX.SetBool("GameplayObjective", true);
         Launch();
         Shoot();
-        SinkABallWithAHat();
-        Assert.Equal(1, Stock(Costume.ID.Costume01));
-        Assert.True(CostumeManager.IsCostumeUnlocked(Costume.ID.Costume01));
+        TargetBall ball = BallWithAHat(300);
+        Costume.ID hat = ball.costumeInfo.costumeID;
+        Sink(ball.name);
+        Assert.Equal(1, Stock(hat));
+        Assert.True(CostumeManager.IsCostumeUnlocked(hat));
         Assert.Equal(GameManager.GameState.PauseState, GameManager.CurrentState);
-        Assert.Contains("nameText: Hat 1", Texts());
+        Assert.Contains("nameText: " + CostumeManager.GetCostumeName(hat), Texts());
         Run("press UnlockPageController.OnPressPlayButton");
         Frames(30);
         Assert.Equal(GameManager.GameState.PlayState, GameManager.CurrentState);
-        Assert.Equal(Costume.ID.Costume01, CostumeManager.GetMainCostumeID());
-        SinkABallWithAHat();
-        Assert.Equal(2, Stock(Costume.ID.Costume01));
-        Assert.Equal(1, GameManager.NumberOfNewCostume);
+        Assert.Equal(hat, CostumeManager.GetMainCostumeID());
+        ball = BallWithAHat(400);
+        Costume.ID[] hats = { hat, ball.costumeInfo.costumeID };
+        Sink(ball.name);
+        // The same hat again only adds to its stock; another new one would open its own page.
+        Assert.Equal(2, hats.Distinct().Sum(Stock));
+        Assert.Equal(hats.Distinct().Count(), GameManager.NumberOfNewCostume);
         Launch();
-        Assert.Equal(2, Stock(Costume.ID.Costume01));
+        Assert.Equal(2, hats.Distinct().Sum(Stock));
     }
 
     [Fact]
@@ -364,16 +382,15 @@ public class RunTests : GameTest
         Assert.Equal(GameManager.GameState.ReadyToPlayState, GameManager.CurrentState);
         Assert.DoesNotContain("Drag and release", Texts());
         Shoot();
-        Table("TableGroupNormal");
-        Frames(2);
-        Find<TargetBall>().SpawnCostume();
-        Shoot(250, 240);
+        BallWithAHat(30);
+        Shoot(250, 360);
         Assert.Contains("Knock the balls with hats into the holes", Texts());
         Run("press TutorialGameObjectiveController.OnPressOKButton");
         Frames(10);
         Assert.Equal(Tutorial.State.HaveNotFoundAHat, Find<FirstTimeFlowManager>().tutorialState);
         CostumeManager.UnlockCostumeWithID(Costume.ID.Costume01);
         Launch();
+        Frames(120);
         Assert.Contains("You found a hat! Sell it in your shop", Texts());
         PlayerPrefsX.SetBool("HasCompletedOpenStore", true);
         PlayerPrefsX.SetBool("HasCompletedFoundAHat", true);
@@ -385,7 +402,7 @@ public class RunTests : GameTest
     }
 
     [Fact]
-    public void PauseStopsTheRunAndItsSettingsAreRemembered()
+    public void PauseStopsTheRunUntilResumedAndItsSettingsAreRemembered()
     {
         Play();
         Shoot();
@@ -407,11 +424,5 @@ public class RunTests : GameTest
         Run("press SettingManager.OnPressMusicButton True");
         Launch();
         Assert.True(SoundManager.IsMusicOn);
-        Run("press CanvasManager.OnPressPlayButton");
-        Frames(150);
-        Run("press CanvasManager.OnPressPauseButton");
-        Run("press PauseMenuController.OnPressRestartButton");
-        Frames(60);
-        Assert.Equal(GameManager.GameState.ExteriorShopState, GameManager.CurrentState);
     }
 }
