@@ -191,16 +191,93 @@ namespace UnityEngine
         public Transform transform => collider?.transform;
     }
 
+    /// <summary>No physics engine: the queries are plain geometry against the active colliders, each taken
+    /// as an axis-aligned box (BoxCollider, or the object's scale) or a sphere (SphereCollider).</summary>
     public static class Physics
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        const int DefaultMask = ~(1 << 2);
 
-        // No physics engine: queries find nothing.
-        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask) { hit = default; return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { hit = default; return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) { hit = default; return false; }
-        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) { hit = default; return false; }
-        public static Collider[] OverlapSphere(Vector3 position, float radius) => new Collider[0];
+        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask) => Cast(ray.origin, ray.direction, 0, maxDistance, layerMask, out hit);
+        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) => Cast(ray.origin, ray.direction, 0, maxDistance, DefaultMask, out hit);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) => Cast(origin, direction, 0, maxDistance, DefaultMask, out hit);
+        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) => Cast(origin, direction, radius, maxDistance, layerMask, out hit);
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius)
+            => Colliders(DefaultMask).Where(c => Distance(c, position) <= radius).ToArray();
+
+        static IEnumerable<Collider> Colliders(int layerMask)
+            => Object.FindObjectsOfType<Collider>().Where(c => c.enabled && ((1 << c.gameObject.layer) & layerMask) != 0);
+
+        // A sphere collider as (centre, radius); any other as (centre, half size) of its box.
+        static Vector3 Centre(Collider c) => c is BoxCollider b ? c.transform.TransformPoint(b.center) : c.transform.position;
+
+        static Vector3 HalfSize(Collider c)
+        {
+            Vector3 s = c.transform.lossyScale;
+            Vector3 size = c is BoxCollider b ? b.size : Vector3.one;
+            return new Vector3(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y), Mathf.Abs(size.z * s.z)) / 2;
+        }
+
+        static float Radius(SphereCollider c) => c.radius * Mathf.Max(Mathf.Abs(c.transform.lossyScale.x), Mathf.Abs(c.transform.lossyScale.z));
+
+        static float Distance(Collider c, Vector3 p)
+        {
+            Vector3 centre = Centre(c);
+            if (c is SphereCollider sc) return Mathf.Max(0, Vector3.Distance(p, centre) - Radius(sc));
+            Vector3 h = HalfSize(c), d = p - centre;
+            Vector3 outside = new Vector3(Mathf.Max(0, Mathf.Abs(d.x) - h.x), Mathf.Max(0, Mathf.Abs(d.y) - h.y), Mathf.Max(0, Mathf.Abs(d.z) - h.z));
+            return outside.magnitude;
+        }
+
+        // The nearest collider along the ray, the shapes grown by the cast's radius.
+        static bool Cast(Vector3 origin, Vector3 direction, float radius, float maxDistance, int layerMask, out RaycastHit hit)
+        {
+            hit = default;
+            Vector3 dir = direction.normalized;
+            float best = maxDistance;
+            foreach (Collider c in Colliders(layerMask))
+            {
+                Vector3 centre = Centre(c);
+                float t;
+                Vector3 normal;
+                if (c is SphereCollider sc)
+                {
+                    float r = Radius(sc) + radius;
+                    Vector3 oc = origin - centre;
+                    float b = Vector3.Dot(oc, dir), disc = b * b - (oc.sqrMagnitude - r * r);
+                    if (disc < 0) continue;
+                    t = -b - Mathf.Sqrt(disc);
+                    if (t < 0) t = 0;
+                    normal = (origin + dir * t - centre).normalized;
+                }
+                else
+                {
+                    Vector3 h = HalfSize(c) + Vector3.one * radius;
+                    float near = float.NegativeInfinity, far = float.PositiveInfinity;
+                    int axis = 0;
+                    bool miss = false;
+                    for (int i = 0; i < 3 && !miss; i++)
+                    {
+                        float o = origin[i] - centre[i];
+                        if (Mathf.Abs(dir[i]) < 1e-6f) { miss = Mathf.Abs(o) > h[i]; continue; }
+                        float t1 = (-h[i] - o) / dir[i], t2 = (h[i] - o) / dir[i];
+                        if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; }
+                        if (t1 > near) { near = t1; axis = i; }
+                        far = Mathf.Min(far, t2);
+                        miss = near > far;
+                    }
+                    if (miss || far < 0) continue;
+                    t = Mathf.Max(near, 0);
+                    normal = Vector3.zero;
+                    normal[axis] = -Mathf.Sign(dir[axis]);
+                }
+                if (t > best) continue;
+                best = t;
+                hit = new RaycastHit { point = origin + dir * t - normal * radius, normal = normal, distance = t, collider = c };
+            }
+            return hit.collider != null;
+        }
     }
 
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
