@@ -100,7 +100,8 @@ public static partial class Scene
     {
         GameObject go = Prefab(name);
         go.layer = layer;
-        go.AddComponent<Rigidbody>();
+        // Balls roll to a stop, as their physics material makes them do.
+        go.AddComponent<Rigidbody>().drag = 1;
         go.AddComponent<SphereCollider>();
         go.AddComponent<MeshRenderer>();
         return go;
@@ -139,6 +140,7 @@ public static partial class Scene
     static GameObject PickupPrefab<T>(string name) where T : PickupController
     {
         GameObject go = Prefab(name);
+        go.layer = 13;
         go.AddComponent<MeshRenderer>();
         go.AddComponent<BoxCollider>();
         go.AddComponent<T>().value = 1;
@@ -275,7 +277,11 @@ public static partial class Scene
         TableGroupManager table = Make(name, parent).AddComponent<TableGroupManager>();
         table.tableLength = 20;
         table.ballTargetSpawnAmount = balls.Length;
-        Solid(table, "Grass", 0, 0, 10).AddComponent<GrassController>();
+        // The grass covers the table (walls at x = ±5), its top under the balls (radius 0.5, centres at y = 0).
+        BoxCollider grass = Solid(table, "Grass", 0, 0, 10).GetComponent<BoxCollider>();
+        grass.gameObject.AddComponent<GrassController>();
+        grass.size = new Vector3(10, 1, 20);
+        grass.center = Vector3.down;
         Solid(table, "BelowGround", 0, 0, 10, true).AddComponent<BelowGroundController>().transform.localPosition += Vector3.down * 3;
         table.holeList = new[] { -3f, 3f }.Select(x => (HoleController)Solid(table, "Hole", 0, x, 18, true).AddComponent(hole)).ToArray();
         for (int i = 0; i < balls.Length; i++)

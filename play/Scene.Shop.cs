@@ -57,6 +57,8 @@ public static partial class Scene
     static ShopTowerManager ShopTower(MapManager map, Themes.Name theme, string save, CostumeInfo[] hats)
     {
         ShopTowerManager tower = Child<ShopTowerManager>(map, "ShopTower" + theme);
+        // The tower stands beside the course, out of the run's way.
+        tower.transform.position = new Vector3(-100, 0, 0);
         tower.shopFloorStartingIndex = 0;
         tower.savedFileName = save + "ShopTowerFile";
         tower.smokePuffPrefab = shopSmokePuff;

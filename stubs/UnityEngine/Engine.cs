@@ -246,9 +246,10 @@ namespace UnityEngine
                     float r = Radius(sc) + radius;
                     Vector3 oc = origin - centre;
                     float b = Vector3.Dot(oc, dir), disc = b * b - (oc.sqrMagnitude - r * r);
-                    if (disc < 0) continue;
+                    // As the engine's casts do, a shape the cast starts inside is not hit.
+                    if (disc < 0 || oc.sqrMagnitude < r * r) continue;
                     t = -b - Mathf.Sqrt(disc);
-                    if (t < 0) t = 0;
+                    if (t < 0) continue;
                     normal = (origin + dir * t - centre).normalized;
                 }
                 else
@@ -267,8 +268,8 @@ namespace UnityEngine
                         far = Mathf.Min(far, t2);
                         miss = near > far;
                     }
-                    if (miss || far < 0) continue;
-                    t = Mathf.Max(near, 0);
+                    if (miss || far < 0 || near < 0) continue;
+                    t = near;
                     normal = Vector3.zero;
                     normal[axis] = -Mathf.Sign(dir[axis]);
                 }

@@ -104,13 +104,16 @@ public class RunTests : GameTest
         Shoot();
         Table("TableGroupBombs");
         Frames(2);
-        Run("visible TargetBallBomb(Clone)");
-        Run("visible TargetBallNormal(Clone)");
+        TargetBall near = Object.FindObjectsOfType<TargetBall>().First(b => b.transform.position == new Vector3(0, 0, 308));
+        near.name = "NearBomb";
         Sink("TargetBallNormal(Clone)");
         Assert.Equal(0, Progress<MissionDropBallUsingBomb>());
-        Run("visible TargetBallNormal(Clone)");
-        Run("collide TargetBallNormal(Clone) TargetBallBomb(Clone)");
-        Sink("TargetBallNormal(Clone)");
+        Run("visible NearBomb");
+        Run("visible TargetBallBomb(Clone)");
+        Run("collide TargetBallBomb(Clone) Player");
+        Frames(120); // it blinks, then blows up and throws the ball beside it
+        Assert.NotEqual(308, near.transform.position.z);
+        Sink("NearBomb");
         Assert.Equal(1, Progress<MissionDropBallUsingBomb>());
     }
 
@@ -153,12 +156,14 @@ public class RunTests : GameTest
         Shoot();
         Table("TableGroupBombs");
         Table("TableGroupGhosts");
-        Table("TableGroupPortal");
+        Table("TableGroupPortal", 400);
         Frames(2);
+        Transform portal = Find<TargetBallPortal>().transform;
+        float portalZ = portal.position.z;
         GameObject bomb = Host.Named("TargetBallBomb(Clone)"), ghost = Host.Named("TargetBallGhost(Clone)"), normal = Host.Named("TargetBallNormal(Clone)");
         TargetBallShield shield = Find<TargetBallShield>();
         TargetBallSpiky spiky = Find<TargetBallSpiky>();
-        foreach (string ball in new[] { "Bomb", "Ghost", "Shield", "Angry", "Normal" }) Run("visible TargetBall" + ball + "(Clone)");
+        foreach (string ball in new[] { "Bomb", "Ghost", "Shield", "Angry", "Normal", "Portal" }) Run("visible TargetBall" + ball + "(Clone)");
         Run("collide TargetBallBomb(Clone) Player");
         Run("collide TargetBallGhost(Clone) Player");
         Run("collide TargetBallAngry(Clone) TargetBallNormal(Clone)");
@@ -168,6 +173,7 @@ public class RunTests : GameTest
         Assert.False(ghost.activeSelf); // faded once it stopped
         Assert.False(normal.activeSelf); // the angry ball knocked it out
         Assert.True(shield.shieldOn);
+        Assert.InRange(portal.position.z - portalZ, 2, 6); // hopped ahead onto the grass
         Assert.Equal(RigidbodyConstraints.FreezeAll, spiky.GetComponent<Rigidbody>().constraints);
     }
 
@@ -265,7 +271,16 @@ public class RunTests : GameTest
         Run("press ContinueMenuController.OnPressWatchAdsToContinue");
         Frames(60);
         Assert.Equal(GameManager.GameState.ContinueSuccessState, GameManager.CurrentState);
-        Assert.Equal(3, GameManager.ExtraLifeForContinue);
+        // A tap on the table puts the ball back where it points, with the continue's three shots.
+        Run("touch down 175 667");
+        Run("touch up 175 667");
+        Assert.Equal(GameManager.GameState.PlayState, GameManager.CurrentState);
+        Assert.Equal(3, GameManager.CurrentLife);
+        Assert.Equal(-2, GameManager.instance.playerInstance.transform.position.x, 3);
+        float z = PlayerZ;
+        Shoot();
+        Assert.Equal(2, GameManager.CurrentLife);
+        Assert.True(PlayerZ > z + 2);
     }
 
     [Fact]
