@@ -82,6 +82,13 @@ public static partial class Scene
         CanvasManager canvas = Root<CanvasManager>("Canvas");
         canvas.loginPrefab = Child<UILogin>(canvas, "Login").gameObject;
         canvas.foundHatTutorialAndNeedToSellInstance = Child<TutorialFoundHatController>(canvas, "FoundHatTutorial");
+        // The result screen's next steps: the shop's, else a tip.
+        canvas.resultMenuInstance = Child<ResultMenuController>(canvas, "ResultMenu");
+        NextStepManager nextSteps = canvas.resultMenuInstance.nextStepManagerInstance = Child<NextStepManager>(canvas.resultMenuInstance, "NextSteps");
+        NextStepTip tip = Child<NextStepTip>(nextSteps, "NextStepTip");
+        tip.tapOnBall = "Tap on the ball to stop it";
+        tip.tipList = new[] { "Sink balls with hats to find new hats", "Bombs throw the balls around them" };
+        nextSteps.nextStepList = new NextStep[] { Child<NextStepShopController>(nextSteps, "NextStepShop"), tip };
         canvas.eventPanelList = new[] { Child<EventPanelController>(canvas, "EventPanel").gameObject };
         canvas.eventButtonInstance = Child<EventButtonController>(canvas, "EventButton");
         canvas.eventButtonList = new[] { canvas.eventButtonInstance.gameObject };

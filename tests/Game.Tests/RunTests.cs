@@ -324,6 +324,27 @@ public class RunTests : GameTest
     }
 
     [Fact]
+    public void TheResultScreenShowsTheShopsNextStepElseATip()
+    {
+        Play();
+        OutOfShots();
+        Run("press ContinueMenuController.OnPressRejectButton");
+        Frames(60);
+        Assert.Contains("tipText: ", Texts());
+        CostumeManager.IncreaseCostumeStock(CostumeManager.GetCostumeInfo(Costume.ID.Costume01));
+        Run("press ResultMenuController.OnPressRestartButton");
+        Frames(120);
+        Run("press CanvasManager.OnPressPlayButton");
+        Frames(150);
+        OutOfShots();
+        Run("press ContinueMenuController.OnPressRejectButton");
+        Frames(60);
+        string texts = Texts();
+        Assert.Contains("readyToOpenText: Floor 1 is ready for business!", texts);
+        Assert.DoesNotContain("tipText: ", texts);
+    }
+
+    [Fact]
     public void RunsBeforeTheFirstHatOfferNoContinue()
     {
         PlayerPrefsX.SetBool("TapToStopBall", true);
