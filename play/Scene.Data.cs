@@ -98,6 +98,7 @@ public static partial class Scene
         menu.settingMgrInstance = Share(Child<SettingManager>(menu, "SettingPage"));
         menu.creditManagerInstance = Share(Child<CreditManager>(menu, "CreditPage"));
         menu.languageManagerInstance = Share(Child<LanguageManager>(menu, "LanguagePage"));
+        Child<Dropdown>(menu.languageManagerInstance, "LanguageDropdown").gameObject.AddComponent<I2.Loc.SetLanguageDropdown>();
         menu.iAPManagerInstance = Share(Child<IAPShopPageManager>(menu, "IAPPage"));
         menu.subscriptionPanelInstance = Share(Child<SubscriptionPanelController>(menu, "SubscriptionPage"));
         menu.pages = new Component[] { menu.shopMenuInstance, menu.settingMgrInstance, menu.creditManagerInstance, menu.languageManagerInstance, menu.iAPManagerInstance, menu.subscriptionPanelInstance }
@@ -141,7 +142,12 @@ public static partial class Scene
         string[] metaFlow = { "Play", "Find hats", "Sell hats", "Upgrade hats", "Earn coins", "Let's go!" };
         for (int i = 0; i < metaFlow.Length; i++) Label(canvas.tutorialMetaFlowInstance.tutorialObjectTransforms[i], metaFlow[i]);
         foreach (GameObject page in canvas.eventPanelList.Concat(menu.pages)) page.SetActive(false);
-        menu.shopMenuInstance.upgradeCostumePanelInstance.gameObject.SetActive(false);
+        UpgradeCostumeController hatDetail = menu.shopMenuInstance.upgradeCostumePanelInstance;
+        hatDetail.gameObject.SetActive(false);
+        // The special hats' own line: the crown comes with the gold membership.
+        hatDetail.specialCostumeIDList = new[] { Costume.ID.Costume13 };
+        hatDetail.specialEventDescriptionList = hatDetail.specialEventDescriptionList.Take(1).ToArray();
+        Label(hatDetail.specialEventDescriptionList[0].transform, "Worn by Gold members");
         roots.Remove(menu.gameObject);
     }
 

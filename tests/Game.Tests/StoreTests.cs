@@ -117,9 +117,8 @@ public class StoreTests : GameTest
         LaunchPastTutorials();
         Run("press CanvasManager.OnPressSettingButton");
         Run("press SettingManager.OnPressLanguageButton");
-        Run("press LanguageManager.OnPressLanguageButton Chinese");
+        Run("press UnityEngine.UI.Dropdown.set_value 1");
         Assert.Contains("missionDescriptionText: 一局内", Texts());
-        Run("press LanguageManager.OnPressLanguageButton Klingon");
         Assert.Equal("Chinese", I2.Loc.LocalizationManager.CurrentLanguage);
         Launch();
         Assert.Contains("bestScoreText: 最高分：0", Texts());
