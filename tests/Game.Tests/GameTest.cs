@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -28,8 +27,10 @@ public abstract class GameTest : IDisposable
         UnbiasedTime.Offset = TimeSpan.Zero;
         StandInStore.PayNextPurchase = false;
         foreach (string name in new[] { "Issued", "Owned" })
-            ((IEnumerable)typeof(StandInStore).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).GetType().GetMethod("Clear").Invoke(
-                typeof(StandInStore).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null), null);
+        {
+            object receipts = typeof(StandInStore).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            receipts.GetType().GetMethod("Clear").Invoke(receipts, null);
+        }
         typeof(I2.Loc.LocalizationManager).GetField("currentLanguage", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         UnityEngine.Analytics.Analytics.Events.Clear();
         DeviceNotifications.Scheduled.Clear();
