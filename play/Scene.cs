@@ -37,6 +37,7 @@ public static partial class Scene
         BuildScene();
         foreach (GameObject root in roots.Concat(inactive).ToList()) FillAll(root);
         FillAll(assets.gameObject);
+        PutTextsUnderPanels();
         HidePages();
         foreach (GameObject root in roots) root.SetActive(true);
     }
