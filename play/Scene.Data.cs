@@ -95,6 +95,8 @@ public static partial class Scene
         CanvasMenuManager menu = Root<CanvasMenuManager>("CanvasMenu");
         menu.shopMenuInstance = Share(Child<ShopMenuController>(menu, "ShopMenu"));
         menu.shopMenuInstance.tutorialShopInstance = menu.shopMenuInstance.gameObject.AddComponent<TutorialShopController>();
+        UpgradeCostumeController hatDetail = menu.shopMenuInstance.upgradeCostumePanelInstance = Share(Child<UpgradeCostumeController>(menu.shopMenuInstance, "HatDetail"));
+        hatDetail.tutorialUpgradeHatInstance = hatDetail.gameObject.AddComponent<TutorialUpgradeHatController>();
         menu.settingMgrInstance = Share(Child<SettingManager>(menu, "SettingPage"));
         menu.creditManagerInstance = Share(Child<CreditManager>(menu, "CreditPage"));
         menu.languageManagerInstance = Share(Child<LanguageManager>(menu, "LanguagePage"));

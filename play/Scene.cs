@@ -109,7 +109,7 @@ public static partial class Scene
     };
 
     /// <summary>Fills each empty reference field as the scene would: a shared manager, the
-    /// component's own owner, or a blank placeholder object.</summary>
+    /// component's own owner, or a blank placeholder object (each menu its own message line).</summary>
     static void Fill(Component c, int depth)
     {
         if (!filled.Add(c) || c.GetType().Assembly != game) return;
@@ -135,7 +135,7 @@ public static partial class Scene
                     f.SetValue(c, arr);
                 }
                 else if (typeof(Object).IsAssignableFrom(ft) && value == null && !ft.IsAbstract)
-                    f.SetValue(c, Slot(c, f.Name, ft, depth, f.Name.EndsWith("Instance")));
+                    f.SetValue(c, Slot(c, f.Name, ft, depth, f.Name.EndsWith("Instance") && ft != typeof(FeedbackController)));
             }
     }
 

@@ -194,6 +194,8 @@ public class ProgressTests : GameTest
         Run("press CapsuleUnlockingController.OnPressedOkButton");
         Frames(60);
         Assert.Contains("continueCostText: 5", Texts());
+        Run("press ContinueFreeGiftMenuController.OnPressPayCoinToContinue");
+        Assert.Contains("feedbackText: Not enough gems", Texts());
         Assert.InRange(Find<FreeGiftController>().GetRemainingTimeToFreeGift(), 3500, 3600);
     }
 

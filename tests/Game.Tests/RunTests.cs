@@ -428,8 +428,23 @@ public class RunTests : GameTest
         Launch();
         Frames(120);
         Assert.Contains("You found a hat! Sell it in your shop", Texts());
-        PlayerPrefsX.SetBool("HasCompletedOpenStore", true);
-        PlayerPrefsX.SetBool("HasCompletedFoundAHat", true);
+        Run("press TutorialFoundHatController.OnPressShopButton");
+        Frames(120);
+        Run("press ShopMenuController.OnPressAdAddhat");
+        Frames(2);
+        Run("press ShopMenuController.OnPressOpenShopButton");
+        Frames(60);
+        Assert.Equal(Tutorial.State.UpgradeHatsTutorial, Find<FirstTimeFlowManager>().tutorialState);
+        // The glowing hat opens its panel, where the tutorial brings in the equip button.
+        Run("press TutorialShopController.OnPressOkNotificationMessageButton");
+        Frames(60);
+        Run("press CostumeContentController.OnPressImageButton");
+        Frames(120);
+        Assert.Equal(Vector3.one, Find<UpgradeCostumeController>().equipButtonHolderTransform.localScale);
+        Run("press UpgradeCostumeController.OnPressEquipButton");
+        Assert.Equal(Costume.ID.Costume01, CostumeManager.GetMainCostumeID());
+        Run("press UpgradeCostumeController.OnPressBackButton");
+        Assert.Equal(Tutorial.State.MetaFlowTutorial, Find<FirstTimeFlowManager>().tutorialState);
         Launch();
         Frames(30);
         Run("press TutorialMetaFlowController.OnPressLetsGoButton");
