@@ -64,6 +64,21 @@ public static class Host
                 else PlayerLoop.SendMessageTo(a, "OnCollisionEnter", new Collision(b, Vector3.zero));
                 PlayerLoop.Step();
                 return "";
+            case "background":
+            case "foreground":
+                // The engine's messages as the app goes to the background, or comes back.
+                if (w[0] == "background")
+                {
+                    PlayerLoop.Broadcast("OnApplicationFocus", false);
+                    PlayerLoop.Broadcast("OnApplicationPause", true);
+                }
+                else
+                {
+                    PlayerLoop.Broadcast("OnApplicationPause", false);
+                    PlayerLoop.Broadcast("OnApplicationFocus", true);
+                }
+                PlayerLoop.Step();
+                return "";
             case "visible":
                 PlayerLoop.SendMessageTo(Named(w[1]), "OnBecameVisible");
                 return "";
@@ -107,12 +122,15 @@ public static class Host
 
     const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy;
 
+    /// <summary>Type.Method, or Type.Method@N for the Nth active component of that type (the first by default).</summary>
     static string Press(string member, string[] args)
     {
-        var (type, name) = Split(member);
+        string[] at = member.Split('@');
+        var (type, name) = Split(at[0]);
+        int place = at.Length > 1 ? int.Parse(at[1]) : 1;
         MethodInfo m = type.GetMethods(Any).FirstOrDefault(x => x.Name == name && x.IsPublic && x.GetParameters().Length == args.Length)
-            ?? throw new ArgumentException("no public method " + member + " with " + args.Length + " arguments");
-        object target = m.IsStatic ? null : Object.FindObjectOfType(type) ?? throw new ArgumentException("no active " + type.Name);
+            ?? throw new ArgumentException("no public method " + at[0] + " with " + args.Length + " arguments");
+        object target = m.IsStatic ? null : Object.FindObjectsOfType(type).ElementAtOrDefault(place - 1) ?? throw new ArgumentException("no active " + type.Name + " @" + place);
         object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
         object result = m.Invoke(target, values);
         PlayerLoop.Step();

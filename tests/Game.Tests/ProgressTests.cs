@@ -258,7 +258,8 @@ public class ProgressTests : GameTest
         Assert.Contains("nameText: Ball 5", texts);
         Assert.Contains("nameText: ???", texts);
 
-        Object.FindObjectsOfType<CharacterContentController>().First(c => c.characterID == Character.ID.CharacterBall05).OnPressEquipButton();
+        // The unlocked characters come first: Ball 5 is the second card.
+        Run("press CharacterContentController.OnPressEquipButton@2");
         Frames(30);
         Assert.Equal(Character.ID.CharacterBall05, CharacterManager.GetMainCharacterID());
         Launch();
