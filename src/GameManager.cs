@@ -388,8 +388,9 @@ public class GameManager : MonoBehaviour
 
 	public static void ShowUnlockCapsulePage (Capsule.Type capsuleType)
 	{
-		// Only one capsule unlock page is shown per free-gift round. The counter is set back to 0
-		// in SuccessContinueFreeGift.
+		// Only one capsule unlock page is shown at a time, and one per free-gift round at the
+		// special table. The counter is set back to 0 when a page closes elsewhere
+		// (HideUnlockCapsulePage), and at the special table in SuccessContinueFreeGift.
 		if (instance.numberOfCapsuleUnlock > 0)
 		{
 			return;
@@ -420,6 +421,10 @@ public class GameManager : MonoBehaviour
 			{
 				instance.canvasMgrInstance.TransitionOutAndRestart();
 			}
+		}
+		else
+		{
+			instance.numberOfCapsuleUnlock = 0;
 		}
 	}
 

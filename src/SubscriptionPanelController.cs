@@ -98,13 +98,13 @@ public class SubscriptionPanelController : MenuController
     public void OnPressPrivacyPolicyButton()
     {
         SoundManager.PlayTapSFX();
-        Application.OpenURL("https://www.kisekigames.com/privacy-policy");
+        Application.OpenURL("https://www.samplestudio.example/privacy-policy");
     }
 
     public void OnPressTermsOfUseButton()
     {
         SoundManager.PlayTapSFX();
-        Application.OpenURL("https://www.kisekigames.com/tos");
+        Application.OpenURL("https://www.samplestudio.example/tos");
     }
 
     void OnDisable()

@@ -228,7 +228,7 @@ public class ProgressTests : GameTest
     [Fact]
     public void ACapsuleBoughtWithCoinsOpensForACharacterAndTheGoldOneNeedsGems()
     {
-        ObscuredPrefs.SetInt("CoinCollected", 700);
+        ObscuredPrefs.SetInt("CoinCollected", 1200);
         ObscuredPrefs.SetInt("NumberOfSpecialTablePlayed", 1);
         LaunchPastTutorials();
         Run("press CanvasManager.OnPressMarketplaceButton");
@@ -237,13 +237,18 @@ public class ProgressTests : GameTest
         Assert.False(GameManager.instance.canvasUnlockPage.activeSelf);
 
         Run("press IAPShopPageManager.OnPressBuyCapsule 0");
-        Assert.Equal(200, GameManager.Coin);
+        Assert.Equal(700, GameManager.Coin);
         Frames(30);
         Run("touch down 500 500");
         Run("touch up 500 500");
         Frames(200);
         // The second table's first capsule gives a character.
         Assert.Equal(2, CharacterManager.GetCharacterBallInfoList().Count(c => CharacterManager.IsCharacterIDUnlocked(c.characterID)));
+        // Once its page is closed, another one can be bought in the same visit.
+        Run("press CapsuleUnlockingController.OnPressedOkButton");
+        Run("press IAPShopPageManager.OnPressBuyCapsule 0");
+        Assert.Equal(200, GameManager.Coin);
+        Assert.True(GameManager.instance.canvasUnlockPage.activeSelf);
     }
 
     [Fact]
