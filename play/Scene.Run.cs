@@ -34,6 +34,9 @@ public static partial class Scene
         cam.invisibleWallTransform = Make("InvisibleWall", null).transform;
         cam.invisibleWallTransform.position = new Vector3(0, 0, -25);
         CanvasManager canvas = (CanvasManager)shared[typeof(CanvasManager)];
+        // The shots HUD that follows the player ball: one panel, faded in and out as a whole.
+        canvas.shotsCanvasGroup = Child<CanvasGroup>(canvas, "ShotsHUD");
+        canvas.lifeHolderTransform = canvas.shotsCanvasGroup.GetComponent<RectTransform>();
         canvas.extraLifePrefab = Prefab<CanvasGroup>("ExtraLife");
         canvas.extraLifePrefab.gameObject.AddComponent<ExtraLifeController>();
         canvas.rewardingTextPrefab = Prefab<RewardingTextController>("RewardingText");

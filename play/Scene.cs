@@ -142,7 +142,6 @@ public static partial class Scene
     /// <summary>The components the code reads from a slot's object (owner's type, field, components).</summary>
     static readonly (Type owner, string field, Type[] needs)[] SlotNeeds =
     {
-        (typeof(CanvasManager), "lifeHolderTransform", new[] { typeof(CanvasGroup) }),
         (typeof(ShopMenuController), "speechBubbleRT", new[] { typeof(MyButton) }),
         (typeof(UpgradeMenuInteriorController), "starImageList", new[] { typeof(UnityEngine.UI.Shadow) }),
         (typeof(BenefitsContentController), "starImageList", new[] { typeof(UnityEngine.UI.Shadow) }),

@@ -97,8 +97,9 @@ public class CustomerOrderManager : MonoBehaviour
 
     public void OnApplicationPause(bool paused)
     {
-        // On resume, reloads and recomputes, so a day change while paused resets orders at once.
-        if (!paused) {
+        // On resume, reloads and recomputes, so a day change while paused resets orders at once;
+        // before the tutorial gates in Awake there is nothing saved to reload.
+        if (!paused && savedFileName != null) {
             Debug.Log("get from on application pause");
             LoadProgress();
             UpdateInitialTimeRemaining();

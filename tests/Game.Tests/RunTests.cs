@@ -403,6 +403,7 @@ public class RunTests : GameTest
         CostumeManager.SetMainCostume(Costume.ID.Costume01);
         Play();
         Assert.Equal(6, GameManager.CurrentLife);
+        Shoot();
         Assert.Contains("maxLifeText: /6", Texts());
     }
 

@@ -169,6 +169,7 @@ public class StoreTests : GameTest
         DateTime tomorrow10 = DateTime.Today.AddDays(1).AddHours(10);
         Assert.Contains(DeviceNotifications.Scheduled, n => n.message.StartsWith("A customer is here") && Math.Abs((n.fireTime - tomorrow10).TotalSeconds) < 2);
         Assert.Contains(DeviceNotifications.Scheduled, n => n.message == "Aim. Shoot. Find cool hats. Play now!");
+        Run("foreground");
     }
 
     [Fact]
