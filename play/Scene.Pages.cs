@@ -51,8 +51,9 @@ public static partial class Scene
     /// <summary>Puts each panel's texts under it, in every scene object and prefab.</summary>
     static void PutTextsUnderPanels()
     {
+        var all = roots.Concat(inactive).Append(assets.gameObject).SelectMany(go => go.GetComponentsInChildren<Component>(true)).ToList();
         foreach (var (owner, panel, parts) in Panels)
-            foreach (Component c in roots.Concat(inactive).Append(assets.gameObject).SelectMany(go => go.GetComponentsInChildren<Component>(true)).Where(owner.IsInstanceOfType))
+            foreach (Component c in all.Where(owner.IsInstanceOfType))
                 foreach (string part in parts)
                     SlotOf(c, part).SetParent(SlotOf(c, panel), false);
     }

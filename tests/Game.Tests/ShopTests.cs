@@ -40,10 +40,9 @@ public class ShopTests : GameTest
     /// <summary>The player leaves the game and comes back that much later.</summary>
     void ComeBackAfter(int seconds)
     {
+        Run("background");
         UnbiasedTime.Offset += TimeSpan.FromSeconds(seconds);
-        PlayerLoop.Broadcast("OnApplicationFocus", false);
-        PlayerLoop.Broadcast("OnApplicationFocus", true);
-        Frames(2);
+        Run("foreground");
     }
 
     [Fact]
