@@ -683,6 +683,7 @@ public class CanvasManager : MonoBehaviour {
 
     private void ShowNewBest()
     {
+        isShowingNewBest = true;
         bestScoreText.DOKill();
         bestScoreText.DOFade(1, 0.2f);
     }

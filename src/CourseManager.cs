@@ -85,15 +85,12 @@ public class CourseManager : MonoBehaviour {
 
         for (int i = 0; i < tableDifficultyList.Length; i++)
         {
-            // Levels whose probability is 0 for this zone are left out. Later, positions in this
-            // list are used as indexes into tableDifficultyList, so this only works while the
-            // levels that drop out are the last ones.
+            // Every level keeps its place, including those whose probability is 0 for this zone,
+            // because positions in this list are used as indexes into tableDifficultyList; a
+            // draw on a level at 0 is rejected.
             float probabilityForTheLevel = tableDifficultyList[i].GetSpawnProbabilityAfterDecreaseAmount(zoneCount);
 
-            if (probabilityForTheLevel > 0)
-            {
-                currentSpawnAmountPerLevel.Add(probabilityForTheLevel);
-            }           
+            currentSpawnAmountPerLevel.Add(probabilityForTheLevel);
         }
 
         if (specialEventTableDifficultyList != null)
@@ -103,10 +100,7 @@ public class CourseManager : MonoBehaviour {
             {
                 float probabilityForTheLevel = specialEventTableDifficultyList[i].GetSpawnProbabilityAfterDecreaseAmount(zoneCount);
 
-                if (probabilityForTheLevel > 0)
-                {
-                    currentSpawnAmountSpecialTablePerLevel.Add(probabilityForTheLevel);
-                }
+                currentSpawnAmountSpecialTablePerLevel.Add(probabilityForTheLevel);
 
             }
 
@@ -162,7 +156,7 @@ public class CourseManager : MonoBehaviour {
             if(numberOfSpecialTablesSpawned < maxSpecialTablePerZone && randomProbabilityOfSpawningSpecialTable < probabilityOfSpawningSpecialEventsTable){
                 int randomSpecialTableIndex = Random.Range(0, currentSpawnAmountSpecialTablePerLevel.Count);              
                 float randomSpawnProbabilityForSpecialTable = Random.Range(0.0f, 1.0f);
-                if (randomSpawnProbabilityForSpecialTable <= currentSpawnAmountSpecialTablePerLevel[randomSpecialTableIndex])
+                if (randomSpawnProbabilityForSpecialTable < currentSpawnAmountSpecialTablePerLevel[randomSpecialTableIndex])
                 {
                     SpawnTable(specialEventTableDifficultyList[randomSpecialTableIndex].GetRandomTable(),(specialEventTableDifficultyList[randomSpecialTableIndex].probabilityOfSpawningDoubleLife + extraProbabilityOfSpawningDoubleLife));
                     numberOfTablesSpawned++;
@@ -171,7 +165,7 @@ public class CourseManager : MonoBehaviour {
             } else {               
                 int randomTableIndex = Random.Range(0, currentSpawnAmountPerLevel.Count);              
                 float randomSpawnProbability = Random.Range(0.0f, 1.0f);
-                if (Random.Range(0.0f, 1.0f) <= currentSpawnAmountPerLevel[randomTableIndex])
+                if (Random.Range(0.0f, 1.0f) < currentSpawnAmountPerLevel[randomTableIndex])
                 {
                     SpawnTable(tableDifficultyList[randomTableIndex].GetRandomTable(),(tableDifficultyList[randomTableIndex].probabilityOfSpawningDoubleLife + extraProbabilityOfSpawningDoubleLife));
                     numberOfTablesSpawned++;

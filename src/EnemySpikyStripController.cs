@@ -9,8 +9,8 @@ public class EnemySpikyStripController : MonoBehaviour
 
     void Awake()
     {
-        // Passing true includes inactive children. Collecting in Awake and starting in Start lets
-        // each spike cache its Y in its own Awake first.
+        // Passing true includes inactive children. Each spike takes its Y when its sequence starts,
+        // since an inactive spike has not run its Awake by Start.
         enemySpikesList = this.GetComponentsInChildren<EnemySpikesController>(true);
     }
     

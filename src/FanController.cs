@@ -9,6 +9,9 @@ public class FanController : MonoBehaviour
 
     void FixedUpdate()
     {
+        // A collider destroyed inside the trigger sends no exit, and one without a body has
+        // nothing to push: both are dropped.
+        objects.RemoveAll(o => o == null || o.attachedRigidbody == null);
         for (int i = 0; i < objects.Count; i++)
         {
             Rigidbody rb = objects[i].attachedRigidbody;

@@ -24,10 +24,13 @@ public class PauseMenuController : MonoBehaviour {
 	}
 
 	public void OnPressShopButton() {
+		// The run ends either way; the new start opens the shop instead of the main menu.
+		GameSingleton.ShouldRestartTheGameInShopMode = true;
 		GameManager.RestartGame();
 	}
 
 	public void OnPressRestartButton() {
+		GameSingleton.ShouldRestartTheGameInShopMode = false;
 		GameManager.RestartGame();
 	}
 

@@ -80,8 +80,8 @@ public class PlayerController : MonoBehaviour {
 		rb = GetComponent<Rigidbody> ();
 		myCollider = GetComponent<Collider> (); 
 		// Impulse for a full-length drag, so that the drag vector times this gives maxPower: 50 /
-		// 0.25 = 200, and 0.25 * 200 = 50. It is computed once here, so the extra shot power added
-		// to maxPower at game start does not change it.
+		// 0.25 = 200, and 0.25 * 200 = 50. It is computed again when the extra shot power is added
+		// to maxPower at game start.
 		powerMultiplication = maxPower / powerControlSensitivity; 
 		// Both models must exist before the next lines use characterBallInstance; without
 		// animation they are created at once instead of after a tween.
@@ -368,7 +368,7 @@ public class PlayerController : MonoBehaviour {
 		}
 
 		//if isShooting is active, then we need to monitor the ball, when does the ball stoped . 
-		if (isShooting && GameManager.CurrentLife <= 0) {
+		if (isShooting) {
 			if (rb.velocity.magnitude <= .5f) {
 				/**
 				 * if the ball is stopped, we need to put another plan to undergo this state. 
@@ -496,9 +496,9 @@ public class PlayerController : MonoBehaviour {
 
 	public void EnhanceVelocityBy (float percentageOfMaxPower) {
 		// Only speeds up; a ball already faster is left alone. For example, at 0.5 with maxPower
-		// 50 the target speed is 25, so a speed of 10 is scaled by 2.5. A ball at rest with a
-		// positive target divides zero by zero, which gives a NaN velocity.
-		if (rb.velocity.magnitude < maxPower * percentageOfMaxPower) {
+		// 50 the target speed is 25, so a speed of 10 is scaled by 2.5. A ball at rest has no
+		// direction to speed up along, so it is left alone too.
+		if (rb.velocity.magnitude > 0 && rb.velocity.magnitude < maxPower * percentageOfMaxPower) {
 			rb.velocity = rb.velocity * (maxPower * percentageOfMaxPower / rb.velocity.magnitude);
 		}
 	}
@@ -681,8 +681,9 @@ public class PlayerController : MonoBehaviour {
 				GameManager.StartGame (); 
 				UpdateAimPreference (); 
 				// Adds to the field each time this branch runs, so the bonus stacks if the game is
-				// started again from this state.
-				maxPower += GameManager.ExtraMaxShotPower; 
+				// started again from this state. The bonus is a fraction: 0.2 is 20% more power.
+				maxPower += maxPower * GameManager.ExtraMaxShotPower; 
+				powerMultiplication = maxPower / powerControlSensitivity; 
 			}
 
 			/**
@@ -726,7 +727,8 @@ public class PlayerController : MonoBehaviour {
 			if (GameManager.CurrentState == GameManager.GameState.ReadyToPlayState) {
 				GameManager.StartGame ();
 				UpdateAimPreference (); 
-				maxPower += GameManager.ExtraMaxShotPower; 
+				maxPower += maxPower * GameManager.ExtraMaxShotPower; 
+				powerMultiplication = maxPower / powerControlSensitivity; 
 			}
 			if (GameManager.CurrentLife <= 0) {
 				GameManager.instance.canvasMgrInstance.ShakeLifeHUD (); 

@@ -50,6 +50,7 @@ public class SoundManager : MonoBehaviour
     private bool isSFXOn;
 	private bool isMusicOn;
 	private bool isMainMusicPaused;
+	private Music currentMusic;
 
 	private void Awake()
 	{
@@ -193,8 +194,9 @@ public class SoundManager : MonoBehaviour
 	public static void UpdateMusicPreference()
 	{
 		instance.isMusicOn = PlayerPrefsX.GetBool("MusicOnPref", true);
-        // The saved preference overwrites any volume set earlier by PlayMusic or FadeMusicTo.
-        instance.musicAudio.volume = instance.isMusicOn ? 1.0f : 0.0f;
+        // The saved preference overwrites any volume set earlier by PlayMusic or FadeMusicTo, on
+        // the track that is playing now.
+        PlayMusic(instance.currentMusic, 1.0f);
 	}
 
 	public static void SetSFXOn(bool input)
@@ -280,6 +282,7 @@ public class SoundManager : MonoBehaviour
 	/// </summary>
 	public static void PlayMusic(SoundManager.Music musicType, float vol)
 	{
+		instance.currentMusic = musicType;
 		// if main music
 		if (musicType == SoundManager.Music.MainMusic) 
 		{

@@ -71,6 +71,11 @@ public class TargetBall : MonoBehaviour
 
 	public virtual void IdleBlinkingFace()
 	{
+		// A ball without a face (see Awake) has nothing to blink.
+		if (faceMaterial == null)
+		{
+			return;
+		}
 		// Loops forever: a blink of 0.1s, then the normal face for 0.1s, then a random pause
 		// before the next blink.
 		blinkSequence = DOTween.Sequence().SetLoops(-1)
@@ -87,6 +92,7 @@ public class TargetBall : MonoBehaviour
 	{
 		if(costumeInfo != null)
 		{
+			EventManager.StopListening ("CostumeUnlock", CheckIfCostumeUnlocked);
 			Destroy(costumeInfo.gameObject);
 		}
 

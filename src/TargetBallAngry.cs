@@ -8,6 +8,7 @@ public class TargetBallAngry : TargetBall
 {
 	public GameObject radar;
 	public float shotsPower = 33.0f;
+	private Tween scanningTween;
 
 	void Start()
 	{
@@ -28,10 +29,12 @@ public class TargetBallAngry : TargetBall
 
     private void StartScanningWithDelay(float delay)
     {
-        // Resets rotation first so each loop starts from the same facing.
+        // Resets rotation first so each loop starts from the same facing. The loop started before
+        // is killed, so a ball that sleeps again does not spin faster.
         transform.DORotate(new Vector3(0, 0, 0), 0.2f).OnComplete(() =>
         {
-            transform.DOBlendableRotateBy(new Vector3(0, 360.0f, 0), 1.5f, RotateMode.WorldAxisAdd).SetDelay(delay).SetLoops(-1, LoopType.Restart).SetEase(Ease.Linear).OnStart(() =>
+            scanningTween?.Kill();
+            scanningTween = transform.DOBlendableRotateBy(new Vector3(0, 360.0f, 0), 1.5f, RotateMode.WorldAxisAdd).SetDelay(delay).SetLoops(-1, LoopType.Restart).SetEase(Ease.Linear).OnStart(() =>
             {
                 radar.SetActive(true);
             });

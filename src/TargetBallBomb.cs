@@ -22,7 +22,10 @@ public class TargetBallBomb : TargetBall
     void Start()
     {
         // Sets the static face once, since IdleBlinkingFace does nothing here.
-        faceMaterial.SetTextureOffset("_MainTex",normalOffset);
+        if (faceMaterial != null)
+        {
+            faceMaterial.SetTextureOffset("_MainTex",normalOffset);
+        }
     }
 
     protected override void ExtraReset()
@@ -88,8 +91,8 @@ public class TargetBallBomb : TargetBall
         }
 
         Vector3 explosionPos = this.transform.position;
-        // Collects targets with the base radius, while the force falloff uses the enlarged radius.
-        Collider[] colliders = Physics.OverlapSphere(explosionPos, bombRadius);
+        // Collects targets and scales the force falloff with the enlarged radius.
+        Collider[] colliders = Physics.OverlapSphere(explosionPos, extraBombRadius);
         foreach (Collider hit in colliders)
         {
             if (hit.gameObject.layer == 9)

@@ -7,13 +7,6 @@ public class TargetBallCoin : TargetBall
     public AudioClip coinBallDropSFX;
     int extraCoinWhenDropped = 3;
 
-    void Start()
-    {
-        // Start adds the bonus once here, and the drop handler adds it again, so a bonus of 2 pays
-        // 3 + 2 + 2 = 7 coins per drop.
-        extraCoinWhenDropped += GameManager.CoinBallExtraCoin;
-    }
-
     #region Abstract methods
 
     protected override void ExtraActionOnCollideWithPlayer() { }
@@ -21,7 +14,8 @@ public class TargetBallCoin : TargetBall
     public override void ExtraActionWhenDroppedIntoHole()
     {
         // The same count sizes the particle burst, the mission score and the coins granted, so the
-        // three always agree.
+        // three always agree. The bonus is read here, when the run's abilities have been applied:
+        // a bonus of 2 pays 3 + 2 = 5 coins per drop.
         int tier = extraCoinWhenDropped + GameManager.CoinBallExtraCoin;
 
         CoinExplosionParticleController temp = Instantiate(coinExplosionParticle, transform.position, coinExplosionParticle.transform.rotation);

@@ -110,13 +110,10 @@ public class TargetBallPortal : TargetBall
 
     protected override void ExtraActionWhenBecomeInvisible()
     {
-        // While a hop is in progress the sequence stays alive; killing it then would leave the
-        // ball shrunk and kinematic.
-        if (!isPorting)
-        {
-            if (portingTween != null)
-                portingTween.Kill();
-        }
+        // Killing the loop leaves a hop already in progress to finish on its own tweens, so the
+        // ball still regrows and gets its physics back.
+        if (portingTween != null)
+            portingTween.Kill();
 
         if (leviateTween != null)
             leviateTween.Kill();
@@ -124,11 +121,8 @@ public class TargetBallPortal : TargetBall
 
     protected override void ExtraActionOnCollideWithPlayer()
     {
-        if (!isPorting)
-        {
-            if (portingTween != null)
-                portingTween.Kill();
-        }
+        if (portingTween != null)
+            portingTween.Kill();
 
         if (leviateTween != null)
             leviateTween.Kill();
@@ -147,11 +141,8 @@ public class TargetBallPortal : TargetBall
 
     protected override void ExtraActionOnCollideWithOtherBall(GameObject other)
     {
-        if (!isPorting)
-        {
-            if (portingTween != null)
-                portingTween.Kill();
-        }
+        if (portingTween != null)
+            portingTween.Kill();
 
         if (leviateTween != null)
             leviateTween.Kill();
@@ -181,8 +172,7 @@ public class TargetBallPortal : TargetBall
 
     void Porting()
     {
-        // isPorting stays true from shrink until regrow completes, which guards the killing of
-        // portingTween by hits and visibility changes.
+        // isPorting stays true from shrink until regrow completes.
         isPorting = true;
         transform.DOKill();
         transform.DOScale(Vector3.zero, 0.15f).OnStart(() =>

@@ -58,6 +58,9 @@ public class RunTests : GameTest
         Assert.Equal(4, GameManager.CurrentLife);
         Assert.Contains("lifeText: 4", Texts());
         Assert.True(PlayerZ > 5);
+        Frames(300); // the ball stops with shots left: the shot is over
+        Assert.False(GameManager.instance.playerInstance.isShooting);
+        Assert.False(GameManager.instance.shootingMode);
     }
 
     [Fact]
@@ -102,17 +105,21 @@ public class RunTests : GameTest
     {
         Play("MissionDropBallUsingBomb");
         Shoot();
+        GameManager.ExtraPercentageBombRange = 1; // a range upgrade: twice as far
         Table("TableGroupBombs");
         Frames(2);
+        Transform heavy = Object.FindObjectsOfType<TargetBallBomb>().First(b => b.ballType == Ball.Type.BombHeavy).transform;
         TargetBall near = Object.FindObjectsOfType<TargetBall>().First(b => b.transform.position == new Vector3(0, 0, 308));
         near.name = "NearBomb";
         Sink("TargetBallNormal(Clone)");
         Assert.Equal(0, Progress<MissionDropBallUsingBomb>());
         Run("visible NearBomb");
+        Run("visible TargetBallBombHeavy(Clone)");
         Run("visible TargetBallBomb(Clone)");
         Run("collide TargetBallBomb(Clone) Player");
         Frames(120); // it blinks, then blows up and throws the ball beside it
         Assert.NotEqual(308, near.transform.position.z);
+        Assert.NotEqual(312, heavy.position.z); // 9 away: only within the upgraded range
         Sink("NearBomb");
         Assert.Equal(1, Progress<MissionDropBallUsingBomb>());
     }
@@ -124,11 +131,13 @@ public class RunTests : GameTest
         Shoot();
         Shoot();
         Shoot();
+        GameManager.CoinBallExtraCoin = 2; // a hat's "Coin balls pay 2 more"
         Table("TableGroupCoin");
         Frames(2);
-        Sink("TargetBallCoin(Clone)");
-        Assert.Equal(3, GameManager.Coin);
-        Assert.Contains("coinText: 3", Texts());
+        Object.FindObjectsOfType<TargetBallCoin>().First(b => b.transform.position.z == 308).name = "CoinBall";
+        Sink("CoinBall");
+        Assert.Equal(5, GameManager.Coin);
+        Assert.Contains("coinText: 5", Texts());
         Assert.Equal(3, GameManager.CurrentLife);
         Host.Named("Hole").GetComponent<HoleController>().SpawnDoubleLife();
         Sink("TargetBallNormal(Clone)");
@@ -175,6 +184,17 @@ public class RunTests : GameTest
         Assert.True(shield.shieldOn);
         Assert.InRange(portal.position.z - portalZ, 2, 6); // hopped ahead onto the grass
         Assert.Equal(RigidbodyConstraints.FreezeAll, spiky.GetComponent<Rigidbody>().constraints);
+        Frames(95); // the portal is in its next hop
+        PlayerLoop.SendMessageTo(portal.gameObject, "OnBecameInvisible");
+        Frames(15); // the angry ball slept, and spins again
+        Transform angry = Find<TargetBallAngry>().transform;
+        float turn = angry.eulerAngles.y;
+        Frames(15);
+        Assert.InRange((angry.eulerAngles.y - turn + 360) % 360, 50, 70); // one turn in 1.5 s
+        portalZ = portal.position.z;
+        Frames(120); // out of view it hops no more, and it came back from its hop whole
+        Assert.Equal(portalZ, portal.position.z);
+        Assert.Equal(Vector3.one, portal.localScale);
     }
 
     [Fact]
@@ -217,9 +237,21 @@ public class RunTests : GameTest
     public void PassingSpawnTriggersBuildsZonesAndChangesTheWeather()
     {
         Play();
-        int tables = Object.FindObjectsOfType<TableGroupManager>().Length;
+        CourseManager course = GameManager.instance.courseManagerInstance;
+        // From the second zone on, the first level and the event's tables are down to nothing,
+        // though most draws go to the event's tables.
+        course.probabilityOfSpawningSpecialEventsTable = 0.9f;
+        foreach (TableDifficulty level in course.specialEventTableDifficultyList.Append(course.tableDifficultyList[0]))
+        {
+            level.groupProbabilityDecreaseRate = 1;
+            level.groupMinProbability = 0;
+        }
+        TableGroupManager[] tables = Object.FindObjectsOfType<TableGroupManager>();
         Shoot(250, 240);
-        Assert.True(Object.FindObjectsOfType<TableGroupManager>().Length >= tables + 3);
+        TableGroupManager[] added = Object.FindObjectsOfType<TableGroupManager>().Except(tables).ToArray();
+        Assert.True(added.Length >= 3);
+        string[] first = course.tableDifficultyList[0].tablePrefab.Select(t => t.name + "(Clone)").ToArray();
+        Assert.DoesNotContain(added, t => first.Contains(t.name) || t.name == "SoccerTable(Clone)");
         Assert.Contains("zoneText: Zone 2", Texts());
         Shoot(250, 240);
         Assert.True(GameManager.Distance > 90);
@@ -230,9 +262,13 @@ public class RunTests : GameTest
     public void HazardsRunWhenThePlayerReachesThem()
     {
         Play();
-        Shoot();
         GameObject hazards = Table("TableGroupHazards");
         Frames(2);
+        Run("collide Bumper Player"); // the ball at rest is not sped up
+        Frames(2);
+        Assert.Equal(Vector3.zero, GameManager.instance.playerInstance.GetComponent<Rigidbody>().velocity);
+        Run("enter Fan Coin(Clone)"); // a collider without a body: nothing to push
+        Shoot();
         Run("collide Bumper Player");
         Frames(2);
         Assert.True(GameManager.instance.playerInstance.GetComponent<Rigidbody>().velocity.magnitude >= 24);
@@ -403,7 +439,9 @@ public class RunTests : GameTest
         CostumeManager.SetMainCostume(Costume.ID.Costume01);
         Play();
         Assert.Equal(6, GameManager.CurrentLife);
-        Shoot();
+        GameManager.ExtraMaxShotPower = 0.2f; // as a hat with "Shots 20% stronger" sets it
+        Shoot(250, 0);
+        Assert.Equal(60, GameManager.instance.playerInstance.GetComponent<Rigidbody>().velocity.magnitude, 0); // 50 at full power
         Assert.Contains("maxLifeText: /6", Texts());
     }
 
@@ -476,5 +514,11 @@ public class RunTests : GameTest
         Run("press SettingManager.OnPressMusicButton True");
         Launch();
         Assert.True(SoundManager.IsMusicOn);
+        Play();
+        Shoot();
+        Run("press CanvasManager.OnPressPauseButton");
+        Run("press PauseMenuController.OnPressShopButton");
+        Frames(120);
+        Assert.Equal(GameManager.GameState.InteriorShopState, GameManager.CurrentState);
     }
 }
