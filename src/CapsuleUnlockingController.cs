@@ -116,11 +116,12 @@ public class CapsuleUnlockingController : MonoBehaviour {
 		OKButton.gameObject.SetActive (true);
 		OKButton.transform.DOScale (Vector3.one, 0.2f).SetDelay (1.5f);
 
-		// capsuleObject must be non-null here. This runs from the tap path, after ShowCapsule has
-		// spawned it.
-		capsuleObject.transform.DOScale (Vector3.zero, 0.1f).SetDelay (1.3f).OnComplete (delegate {
-			Destroy (capsuleObject);
-		});
+		// A duplicate character's reveal comes here after its capsule was already destroyed.
+		if (capsuleObject != null) {
+			capsuleObject.transform.DOScale (Vector3.zero, 0.1f).SetDelay (1.3f).OnComplete (delegate {
+				Destroy (capsuleObject);
+			});
+		}
 	}
 
 	public void AnimateGemBurstAmountWithScaleDown(int amount, bool shouldScaleDown, float delay, bool shouldAddGem) {
@@ -204,10 +205,13 @@ public class CapsuleUnlockingController : MonoBehaviour {
 		FX.GetComponent<Image>().DOFade (1.0f, 0.3f).SetDelay (0.3f).OnStart (delegate {
 			confettiEffects.SetActive(true);
 			confettiEffects.GetComponent<ParticleSystem> ().Play ();
-			capsuleObject.transform.DOScale (new Vector3 (1.5f, 1.5f, 1.5f), 0.2f);  
-			capsuleObject.transform.DOScale (Vector3.zero, 0.1f).SetDelay (0.3f).OnComplete (delegate {
-				Destroy (capsuleObject);
-			});
+			// UnlockPilotWithCallBack reveals without a capsule.
+			if (capsuleObject != null) {
+				capsuleObject.transform.DOScale (new Vector3 (1.5f, 1.5f, 1.5f), 0.2f);  
+				capsuleObject.transform.DOScale (Vector3.zero, 0.1f).SetDelay (0.3f).OnComplete (delegate {
+					Destroy (capsuleObject);
+				});
+			}
 
 			// Blendable tweens add together, so the endless bob, the spins and the jump run on the
 			// same transform at once.
@@ -251,9 +255,6 @@ public class CapsuleUnlockingController : MonoBehaviour {
 					AnimateCoinBurstAmountWithScaleDown(coinAmountInCapsule, true, 1.0f, true);						
 
 					newText.gameObject.SetActive(false);
-					// This call runs right after the tier-based one, so both the tier amount and a
-					// random coinRewardList entry go through the coin burst.
-					AnimateCoinBurstAmountWithScaleDown(coinRewardList[Random.Range(0, coinRewardList.Length)], true, 1.0f, true);						
 				}
 					
 				// These tweens use independent update, so the shine keeps animating even when

@@ -31,6 +31,8 @@ public class CharacterContentController : ContentController
         }
 
         iconImage.sprite = characterInfo.uiSpriteImage;
+        // A card refreshed after its character is unlocked drops the locked silhouette.
+        iconImage.color = Color.white;
         rarityText.color = characterInfo.rarityColor;
         rarityText.text = characterInfo.rarityDescription;
 

@@ -274,6 +274,8 @@ public class CharacterManager : MonoBehaviour
 
                 characterBallInfo.transform.SetParent(transform, false);
 
+                // Set after LoadProgress, so a file saved with the prefab's tier does not win.
+                characterBallInfo.tier = characterList[i].tier;
                 int tierType = (int)characterList[i].tier;
                 characterBallInfo.rarityDescription = LocalizationManager.GetTranslation(rarityDescription[tierType]);
                 characterBallInfo.rarityColor = rarityColor[tierType];
@@ -281,7 +283,7 @@ public class CharacterManager : MonoBehaviour
 
                 characterBallInfoList.Add(characterBallInfo);
 
-                // These counters are set only here. Later unlocks do not update numberOfUnlocked.
+                // These counters start here; later unlocks add to them in UnlockCharacterWithID.
                 numberOfVehicle++;
 
                 if (characterBallInfo.isNew)
@@ -311,6 +313,15 @@ public class CharacterManager : MonoBehaviour
         {
             if (instance.characterBallInfoList[i].characterID == characterIDToUnlock)
             {
+                // The counters follow the flags that UnlockCharacter sets.
+                if (!instance.characterBallInfoList[i].isNew)
+                {
+                    instance.numberOfIsNew++;
+                }
+                if (!instance.characterBallInfoList[i].isUnlocked)
+                {
+                    instance.numberOfUnlocked++;
+                }
                 instance.characterBallInfoList[i].UnlockCharacter();
             }
         }

@@ -50,16 +50,10 @@ public class CustomerOrderBannerController : MonoBehaviour
         }
 
         // Only three holders exist; with two orders slot 2 is hidden, with one order slots 1 and 2
-        // are hidden.
-        if (coList.Count <= 2)
-        {
-            hatholderObjList[2].SetActive(false);
-        }
+        // are hidden, and a later set with more orders shows them again.
+        hatholderObjList[2].SetActive(coList.Count > 2);
 
-        if (coList.Count == 1)
-        {
-            hatholderObjList[1].SetActive(false);
-        }
+        hatholderObjList[1].SetActive(coList.Count > 1);
 
         if (isAllCompleted)
         {

@@ -18,7 +18,7 @@ public class MissionDistanceTotal : Mission {
     }
 
     protected override int GetIndexOfRandomTotal() {
-        return rewardAmount;
+        return 0;
     }
 
     protected override void UpdateSuccessAmount() {

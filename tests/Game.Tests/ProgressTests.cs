@@ -252,6 +252,25 @@ public class ProgressTests : GameTest
     }
 
     [Fact]
+    public void ACapsulesCharacterAlreadyOwnedPaysItsTiersCoinsOnce()
+    {
+        CharacterManager.UnlockAllCharacters();
+        ObscuredPrefs.SetInt("CoinCollected", 500);
+        ObscuredPrefs.SetInt("NumberOfSpecialTablePlayed", 1);
+        LaunchPastTutorials();
+        Run("press CanvasManager.OnPressMarketplaceButton");
+        Frames(30);
+        Run("press IAPShopPageManager.OnPressBuyCapsule 0");
+        Frames(30);
+        Run("touch down 500 500");
+        Run("touch up 500 500");
+        Frames(300);
+        // 100 coins for a common character, 200 for a rare one, 300 for an epic one.
+        string rarity = Find<CapsuleUnlockingController>().rarityText.text;
+        Assert.Equal(100 * (1 + Array.IndexOf(new[] { "Common", "Rare", "Epic" }, rarity)), GameManager.Coin);
+    }
+
+    [Fact]
     public void TheCollectionShowsTheCharactersAndEquipsAnUnlockedOne()
     {
         CharacterManager.UnlockCharacterWithID(Character.ID.CharacterBall05);
@@ -269,6 +288,18 @@ public class ProgressTests : GameTest
         Assert.Equal(Character.ID.CharacterBall05, CharacterManager.GetMainCharacterID());
         Launch();
         Assert.Equal(Character.ID.CharacterBall05, CharacterManager.GetMainCharacterID());
+
+        // Ball 3 unlocked while the collection is open (as a capsule does): the cards' refresh shows it,
+        // the counts take it in, and equipping it (the fourth card) clears it as new.
+        Run("press CanvasManager.OnPressCharacterButton");
+        Frames(60);
+        CharacterManager.UnlockCharacterWithID(Character.ID.CharacterBall03);
+        Run("press CharacterContentController.OnPressEquipButton@1");
+        Assert.Equal(Color.white, Object.FindObjectsOfType<CharacterContentController>()[3].iconImage.color);
+        Assert.Equal(3, CharacterManager.NumberOfCharacterUnlocked);
+        Run("press CharacterContentController.OnPressEquipButton@4");
+        Assert.Equal(Character.ID.CharacterBall03, CharacterManager.GetMainCharacterID());
+        Assert.Equal(0, CharacterManager.instance.numberOfIsNew);
     }
 
     [Fact]

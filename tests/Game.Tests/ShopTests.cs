@@ -254,4 +254,23 @@ public class ShopTests : GameTest
         Assert.Contains("progressText: 0/3", Texts());
         Assert.Equal(0, GameManager.instance.customerOrderManagerInstance.customerOrderList[0].progressAmount);
     }
+
+    [Fact]
+    public void TheBannerShowsEachOrderOfASetLargerThanTheLastOne()
+    {
+        PlayerPrefs.SetInt("TutorialMissionProgress", 2);
+        PlayerPrefsX.SetBool("CustomerOrderTutorial", true);
+        CostumeManager.UnlockCostumeWithID(Costume.ID.Costume02);
+        LaunchPastTutorials();
+        CustomerOrderManager orders = GameManager.instance.customerOrderManagerInstance;
+        Run("press GameManager.ReadyToPlay");
+        Assert.False(orders.customerOrderBannerInstance.hatholderObjList[1].activeSelf);
+        // The first set's reward collected, midnight brings the second set, of two orders.
+        orders.numberOfCustomerOrderCompleted = 1;
+        orders.isRewardCollected = true;
+        orders.timeRemaining = 0.01f;
+        Frames(2);
+        Run("press CanvasManager.OnPressPauseButton");
+        Assert.Contains("progressTextList1: 0/3", Texts());
+    }
 }

@@ -27,6 +27,7 @@ namespace I2.Loc
             {
                 I = (I + 1) % Langs.Count;
             }
+            LocalizationManager.CurrentLanguage = Langs[I];
 
             Invoke("test", 3);
         }
