@@ -58,6 +58,12 @@ public class CharacterBallController : MonoBehaviour
 
     public void NormalFace()
     {
+        if (isIdle)
+        {
+            StopAllCoroutines();
+            isIdle = false;
+        }
+
         SetFaceToIndex(1);
     }
 

@@ -137,7 +137,7 @@ public class CrossPromoVideoController : MonoBehaviour
                 string text = File.ReadAllText(textPath);
                 // Each line is "name,storeURL,videoURL,videoFile". The accessors below Trim the
                 // line, which also strips a trailing '\r'.
-                lines = text.Split('\n');
+                lines = text.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
                 
                 StartCoroutine("ShowVideoWithIndex", nextCrossPromoGameIndex);
             }
@@ -161,7 +161,7 @@ public class CrossPromoVideoController : MonoBehaviour
             }
             // Caches the list so later launches on the same day read it without the network.
             File.WriteAllBytes(textPath, wwwCrossPromoTextURL.bytes);
-            lines = wwwCrossPromoTextURL.text.Split('\n');
+            lines = wwwCrossPromoTextURL.text.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
             StartCoroutine("ShowVideoWithIndex", nextCrossPromoGameIndex);
 
     }

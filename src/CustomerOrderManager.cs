@@ -434,7 +434,11 @@ public class CustomerOrderManager : MonoBehaviour
             if (timeRemaining < 0)
             {
                 // Fires once per countdown, since ResetTimer starts a fresh positive
-                // timeRemaining.
+                // timeRemaining. A missed tutorial set advances as in CheckIfShouldReset.
+                if (numberOfCustomerOrderCompleted < startOfNonTutorialIndex && !isRewardCollected)
+                {
+                    numberOfCustomerOrderCompleted++;
+                }
                 ResetTimer();
             }
         }

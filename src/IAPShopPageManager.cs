@@ -428,6 +428,9 @@ public class IAPShopPageManager : MenuController
             Color color = purchaseOverlay.color;
             color.a = 0;
             purchaseOverlay.color = color;
+            // Active from the start of the fade, so no button can be tapped during it; the end
+            // activates it again after a fade-out still running from the last purchase.
+            purchaseOverlay.gameObject.SetActive(true);
             purchaseOverlay.DOFade(0.4f, 0.1f).OnComplete(() =>
             {
                 purchaseOverlay.gameObject.SetActive(true);

@@ -160,6 +160,7 @@ public class SubscriptionPanelController : MenuController
             Color col = purchaseOverlay.color;
             col.a = 0;
             purchaseOverlay.color = col;
+            purchaseOverlay.gameObject.SetActive(true);
             purchaseOverlay.DOFade(0.4f, 0.1f).OnComplete(()=>{purchaseOverlay.gameObject.SetActive(true);});
         }
     }
