@@ -58,6 +58,7 @@ public class CostumeContentController : ContentController
         }
 
         iconImage.sprite = costumeInfo.uiSpriteImage;
+        iconImage.color = Color.white;
 
         costumeID = costumeInfo.costumeID;
         isUnlocked = CostumeManager.IsCostumeUnlocked(costumeInfo.costumeID);
@@ -70,8 +71,7 @@ public class CostumeContentController : ContentController
 
         levelText.text = string.Format(currentCostumeInfo.levelDescription, currentCostumeInfo.costumeLevel + 1);
 
-        // Special tiers hide stock and level. The else branch re-shows only the level holder, so a
-        // reused entry keeps stockHolder as last set.
+        // Special tiers hide stock and level; the others show both.
         if (costumeInfo.tierType == Tier.Type.SPECIAL)
         {
             stockHolder.SetActive(false);
@@ -79,6 +79,7 @@ public class CostumeContentController : ContentController
         }
         else
         {
+            stockHolder.SetActive(true);
             levelTextHolder.gameObject.SetActive(true);
         }
 
@@ -140,6 +141,7 @@ public class CostumeContentController : ContentController
 
     public void UpdateStockLevel()
     {
+        stockLevel = currentCostumeInfo.stockLevel;
         stockText.text = currentCostumeInfo.stockLevel.ToString();
     }
 

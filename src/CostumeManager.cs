@@ -438,12 +438,11 @@ public class CostumeManager : MonoBehaviour
 
     public static GameObject GetRandomCostumeForEnemyWithDistance(float distance) {
 
-        // When the distance passes the next tier threshold, the pool is widened. The stored index
-        // is then capped at 1, so from index 1 onwards every call widens with tier 2 again; hats
-        // already added are skipped by their flag.
+        // When the distance passes the next tier threshold, the pool is widened, once a tier, up to
+        // the top tier (index 2).
         if(instance.currentIndexDistanceRequirement < 2 && distance >= instance.distanceRequirementForTier[instance.currentIndexDistanceRequirement+1]){
             CostumeManager.UpdateAvailableCostumesForEnemyWithMaxTier(instance.currentIndexDistanceRequirement+1);
-            instance.currentIndexDistanceRequirement = Mathf.Min((instance.currentIndexDistanceRequirement+1),1);
+            instance.currentIndexDistanceRequirement = Mathf.Min((instance.currentIndexDistanceRequirement+1),2);
         }      
 
         int randomCurrentIndexCostumeInListIndex = Random.Range(0, instance.availableCostumesForEnemy.Count);

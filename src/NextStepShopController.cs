@@ -60,6 +60,7 @@ public class NextStepShopController : NextStep {
 			actionObject[0].SetActive(true);
 			actionObject[1].SetActive(false);
 			actionObject[2].SetActive(false);
+			shouldCountdown = false;
 
 			readyToOpenText.text = string.Format (readyForBusinessDescription, shopFloorInstance.floorName);
 
@@ -83,6 +84,7 @@ public class NextStepShopController : NextStep {
 			actionObject[0].SetActive(false);
 			actionObject[1].SetActive(false);
 			actionObject[2].SetActive(true);
+			shouldCountdown = false;
 
 			readyToCollectText.text = string.Format(readyToCollectSalesDescription, shopFloorInstance.floorName);
 

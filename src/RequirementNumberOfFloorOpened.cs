@@ -8,9 +8,8 @@ public class RequirementNumberOfFloorOpened : Requirement
     public override string GetRequirementDescription()
     {
         LocaliseDescription();
-        // {0} is the name of the tower's current floor, while {1} counts opens of shopFloor; {2}
-        // is the target.
-        return string.Format(localizedDescription, GameManager.instance.shopTowerInstance.GetCurrentFloor().floorName, GameManager.instance.shopTowerInstance.GetNumberOfTimesFloorOpened(shopFloor), numberOfTimesRequiredToBeOpened);
+        // {0} is the name of shopFloor, {1} counts its opens; {2} is the target.
+        return string.Format(localizedDescription, GameManager.instance.shopTowerInstance.shopFloor[(int)shopFloor].floorName, GameManager.instance.shopTowerInstance.GetNumberOfTimesFloorOpened(shopFloor), numberOfTimesRequiredToBeOpened);
     }
 
     public override bool CheckIfRequirementCompleted()

@@ -150,11 +150,11 @@ public class ShopFloorController : FloorController
 	{
         if (emptyShelfList.Count > 0)
         {
-            emptyShelfList[0].transform.DOScale(Vector3.zero, 0.5f).SetEase(Ease.InBack).OnComplete(() => {
-                // Removal happens in the tween callback, so the first placeholder stays in the
-                // list for half a second after the call.
-                Destroy(emptyShelfList[0].gameObject);
-                emptyShelfList.RemoveAt(0);
+            // The placeholder leaves the list at once, so a second call shrinks the next one.
+            HatShelfController emptyShelf = emptyShelfList[0];
+            emptyShelfList.RemoveAt(0);
+            emptyShelf.transform.DOScale(Vector3.zero, 0.5f).SetEase(Ease.InBack).OnComplete(() => {
+                Destroy(emptyShelf.gameObject);
             });
         }
 	}

@@ -796,8 +796,8 @@ public class ShopMenuController : MonoBehaviour
 
         // This maps the item index to a normalized scroll position where index 0 is the top (1)
         // and the last index is the bottom (0). For example, with 5 items, index 1 gives 1 - 1/4 =
-        // 0.75. With only one item the divisor is zero, and the float division yields NaN.
-        float value = 1 - ((float)index / (float)(costumeContentList.Count - 1));
+        // 0.75. A single item is the top, as the divisor would be zero.
+        float value = costumeContentList.Count > 1 ? 1 - ((float)index / (float)(costumeContentList.Count - 1)) : 1;
         scrollRect.DOVerticalNormalizedPos(value, 0.2f, false);
     }
 
@@ -1068,12 +1068,13 @@ public class ShopMenuController : MonoBehaviour
 
         HideSpeechBubbleWithAnimation();
 
-        // Backing out of a focused item only returns the camera. Leaving the shop restarts the
-        // scene during tutorials, after a new floor, or when flagged, and otherwise does a plain
-        // transition.
+        // Backing out of a focused item only closes its panel and returns the camera. Leaving the
+        // shop restarts the scene during tutorials, after a new floor, or when flagged, and
+        // otherwise does a plain transition.
         if (isCameraFocusOnItem == true)
         {
-            CameraBackToShopMode();
+            HideCostumeUpgradePanel();
+            return;
         }
         else if (tutorialState == Tutorial.State.SellHatsTutorial ||
             tutorialState == Tutorial.State.UpgradeHatsTutorial ||
@@ -1280,10 +1281,16 @@ public class ShopMenuController : MonoBehaviour
             return;
         }
 
-        // `Random.Range` with int arguments excludes the maximum, so the result is 0..unlocked-1.
-        // This indexes the floor's costume list by count of unlocked costumes, not by the
-        // positions of the unlocked ones.
+        // `Random.Range` with int arguments excludes the maximum, so the result is 0..unlocked-1:
+        // which unlocked costume, and each locked one before it moves the index one further on.
         int random = Random.Range(0, unlocked);
+        for (int index = 0; index <= random; index++)
+        {
+            if (!CostumeManager.IsCostumeUnlocked(costumeInfoList[index].costumeID))
+            {
+                random++;
+            }
+        }
         int id = (int)costumeInfoList[random].costumeID;
         // The costume's enum value is used directly as an index into the manager's list, which
         // relies on the list being ordered by `Costume.ID`.

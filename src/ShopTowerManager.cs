@@ -163,11 +163,10 @@ public class ShopTowerManager : MonoBehaviour {
         }
 
         //code to register local notification for remaining open time
+        // One reminder, for the open floor whose sales end soonest; none when no floor is selling.
+        float closestTimeRemaining = 1000000;
         for (int i = shopFloorStartingIndex; i <= currentInteriorShopLevel; i++)
         {
-            // This reset happens on every pass, so each floor registers its own reminder; a floor
-            // that is not open and selling registers one at 1000000 seconds.
-            float closestTimeRemaining = 1000000;
             if (shopFloor[i].currentShopState == Shop.ShopState.ShopIsOpenAndSelling)
             {
                 float timeRemaining = shopFloor[i].GetShopTimeRemaining();
@@ -176,6 +175,9 @@ public class ShopTowerManager : MonoBehaviour {
                     closestTimeRemaining = timeRemaining;
                 }                
             }
+        }
+        if (closestTimeRemaining < 1000000)
+        {
             notificationMessage = "Business was good. Time to collect our shop sales";
             GameManager.instance.localNotificationInstance.RegisterForLocalNotification(closestTimeRemaining, shopName, notificationMessage);
         }
@@ -189,7 +191,7 @@ public class ShopTowerManager : MonoBehaviour {
 
     public void UpdateHatsOnFloors()
     {
-        for(int i = 0; i <= currentTowerLevel; i++)
+        for(int i = 0; i <= currentInteriorShopLevel; i++)
         {
             shopFloor[i].UpdateHatsOnFloor();
         }
@@ -242,8 +244,7 @@ public class ShopTowerManager : MonoBehaviour {
         doubleCoinObject.transform.localScale = Vector3.zero;
 
         // Grows from zero to 1.3 after the delay, then after another 0.51 s eases back to one; the
-        // shown flag is set only when that last tween ends, so the save below stores the flag
-        // value from before this call.
+        // shown flag is set and saved only when that last tween ends.
         doubleCoinObject.transform.DOScale(Vector3.one * 1.3f, 0.5f).SetDelay(delay).OnStart(()=> {
             GameObject confetti = Instantiate(confettiPrefab, doubleCoinObject.transform.position, confettiPrefab.transform.rotation);
             SoundManager.PlaySFXInArray(SoundManager.instance.poofSFX, transform.position);
@@ -255,6 +256,7 @@ public class ShopTowerManager : MonoBehaviour {
 
             doubleCoinObject.transform.DOScale(Vector3.one, 0.25f).SetEase(Ease.OutBack).SetDelay(0.51f).OnComplete(()=> {
                 hasShownDoubleCoinObject = true;
+                SaveProgress();
             });
         });
         SaveProgress();
@@ -274,6 +276,7 @@ public class ShopTowerManager : MonoBehaviour {
             SoundManager.PlaySFXInArray(unlockIAPSfx, transform.position);
             unlimitedMissionObject.transform.DOScale(Vector3.one, 0.25f).SetEase(Ease.OutBack).SetDelay(0.51f).OnComplete(() => {
                 hasShownUnlimitedMissionObject = true;
+                SaveProgress();
             });
         });
         SaveProgress();
@@ -293,6 +296,7 @@ public class ShopTowerManager : MonoBehaviour {
             SoundManager.PlaySFXInArray(unlockIAPSfx, transform.position);
             freeContinueObject.transform.DOScale(Vector3.one, 0.25f).SetEase(Ease.OutBack).SetDelay(0.51f).OnComplete(() => {
                 hasShownFreeContinueObject = true;
+                SaveProgress();
             });
         });
         SaveProgress();
@@ -410,9 +414,8 @@ public class ShopTowerManager : MonoBehaviour {
     public int GetNumberOfFloorUpgrades()
     {
         int totalFloorLevel = 0;
-        // This loop runs only once, over the starting floor, so the total is that floor's level
-        // plus one.
-        for (int i = shopFloorStartingIndex; i <= shopFloorStartingIndex; i++)
+        // Each unlocked shop floor counts its level plus one.
+        for (int i = shopFloorStartingIndex; i <= currentInteriorShopLevel; i++)
         {
             totalFloorLevel += (shopFloor[i].floorLevel + 1);
         }

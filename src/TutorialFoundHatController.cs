@@ -49,7 +49,7 @@ public class TutorialFoundHatController : TutorialController
                                                                                            .SetUpdate(true)
                                                                                            .OnComplete(() =>
                                                                                            {
-                                                                                               Invoke("EnableShopButton", 0.5f);
+                                                                                               DOTween.Sequence().AppendInterval(0.5f).AppendCallback(EnableShopButton).SetUpdate(true);
                                                                                            });
                                          });
                 });

@@ -83,8 +83,7 @@ public class TutorialShopController : MonoBehaviour
 
 			backingOrderInstance.ShowNothing();
 
-			// hasAskedNotificationMessage is never set in this class, so this branch runs whenever
-			// the flag is still false.
+			// hasAskedNotificationMessage is set once the OK button of this prompt is pressed.
 			if (!hasAskedNotificationMessage)
 			{
 				notificationMessage.gameObject.SetActive(true);
@@ -216,6 +215,7 @@ public class TutorialShopController : MonoBehaviour
 	public void OnPressOkNotificationMessageButton()
 	{
 		SoundManager.PlayTapSFX();
+		hasAskedNotificationMessage = true;
 
 		// animate on message
 		okButtonTransform.DOScale(Vector3.zero, 0.05f).OnComplete(() => 

@@ -91,9 +91,13 @@ public class UnlockPageController : MonoBehaviour
 
     /// <summary>
     /// Looping pulses and spins must be killed before shrinking, or they keep fighting the scale
-    /// tween; objects[5] is never shrunk here.
+    /// tween; objects[5] is never shrunk here, but its loops stop too. Killing the overlay fade
+    /// keeps an intro not yet begun from starting on the closed page.
     /// </summary>
     void AnimateOut() {
+        overlay.DOKill();
+        objects[5].transform.DOKill();
+
         objects[0].transform.DOKill();
         objects[0].transform.DOScale(Vector3.zero, 0.2f).SetUpdate(true);
 
@@ -105,8 +109,9 @@ public class UnlockPageController : MonoBehaviour
         objects[4].transform.DOKill();
         objects[4].transform.DOScale(Vector3.zero, 0.2f).SetUpdate(true);
 
-        // Only this tween's completion finishes the unlock and hides the page, so it runs once per
-        // close.
+        // Only this tween's completion finishes the unlock and hides the page; a second press
+        // replaces the first one's tween, so it runs once per close.
+        objects[3].transform.DOKill();
         objects[3].transform.DOScale(Vector3.zero, 0.2f).SetUpdate(true).OnComplete( () => {
             GameManager.FinishUnlockingCostume();
             GameManager.instance.playerInstance.PlayGameplayConfetti();

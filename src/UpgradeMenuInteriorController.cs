@@ -114,8 +114,8 @@ public class UpgradeMenuInteriorController : UpgradeMenuController {
 		}
 
 
-		// Scrolls so the current level is in view; a list with one benefit divides by zero.
-		float stupidUnityScrollbarValue = 1 - (((float)currentState) / ((float)benefitList.Length - 1));
+		// Scrolls so the current level is in view; a list with one benefit stays at the top.
+		float stupidUnityScrollbarValue = benefitList.Length > 1 ? 1 - (((float)currentState) / ((float)benefitList.Length - 1)) : 1;
 
 		benefitScrollRect.verticalNormalizedPosition = stupidUnityScrollbarValue;
 	}

@@ -80,6 +80,17 @@ public class ShopTests : GameTest
     }
 
     [Fact]
+    public void TheAdStocksAnUnlockedHatWhenALockedOneComesFirst()
+    {
+        CostumeManager.UnlockCostumeWithID(Costume.ID.Costume03);
+        EnterShop(level: 2);
+        // Hat 1, first on the floor, is locked; Hat 3 after it is not.
+        Hat(Costume.ID.Costume01).LockCostume();
+        Run("press ShopMenuController.OnPressAdAddhat");
+        Assert.Equal((0, 20), (Hat(Costume.ID.Costume01).stockLevel, Hat(Costume.ID.Costume03).stockLevel));
+    }
+
+    [Fact]
     public void TheAdSkipsTheWaitAndAdsAndTheCoinDoublerMultiplyTheSales()
     {
         ObscuredPrefs.SetBool("HasPurchasedCoinDoubler", true);
@@ -202,6 +213,25 @@ public class ShopTests : GameTest
         Run("press UpgradeCostumeController.OnPressUnEquipButton");
         Assert.Equal(Costume.ID.CostumeNone, CostumeManager.GetMainCostumeID());
         Assert.True(panel.equipButton.activeSelf);
+    }
+
+    [Fact]
+    public void ANewHatsPageStopsItsSpinningOnceClosed()
+    {
+        LaunchPastTutorials();
+        Run("press CanvasManager.OnPressPlayButton");
+        Frames(150);
+        Run("touch down 500 500");
+        Run("touch up 500 400");
+        // Hat 3 won in the run: its page plays in and is closed.
+        CostumeManager.IncreaseCostumeStock(Hat(Costume.ID.Costume03));
+        Frames(60);
+        Run("press UnlockPageController.OnPressCloseButton");
+        Frames(30);
+        Transform spin = GameManager.instance.canvasMgrInstance.unlockCostumePageInstance.objects[5];
+        Quaternion angle = spin.rotation;
+        Frames(30);
+        Assert.Equal(angle, spin.rotation);
     }
 
     /// <summary>A save past the mission and order tutorials; the first order set asks for 3 of Hat 1 for 5 gems.</summary>
