@@ -8,7 +8,7 @@ public class BelowGroundController : MonoBehaviour {
 	void OnTriggerEnter(Collider other){
 
 		// Layer 8 is the player and layer 9 is the target balls, as the handling below shows.
-		if (other.gameObject.layer == 8) {
+		if (other.gameObject.layer == CONSTANTS.LAYER_PLAYER) {
             // Special tables respawn the player instead of ending the game, and return before the
             // player is deactivated.
             if (GameManager.CurrentState == GameManager.GameState.SpecialTableState) {
@@ -24,7 +24,7 @@ public class BelowGroundController : MonoBehaviour {
 				GameManager.instance.playerInstance.MakePlayerStatic ();
 				return;
 			}
-		} else if (other.gameObject.layer == 9) {
+		} else if (other.gameObject.layer == CONSTANTS.LAYER_TARGET_BALL) {
 			// Flags the ball before the cleanup call so that the call removes it.
 			other.GetComponent<TargetBall> ().removeMeFromGMCheck = true;
             GameManager.RemoveInactiveBalls();

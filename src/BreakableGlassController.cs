@@ -9,7 +9,7 @@ public class BreakableGlassController : MonoBehaviour {
     void OnTriggerEnter(Collider other)
     {
         // Only layer 8, the player, breaks the glass.
-        if (other.gameObject.layer == 8)
+        if (other.gameObject.layer == CONSTANTS.LAYER_PLAYER)
         {
             if (breakParticlePrefab != null)
             {

@@ -10,7 +10,7 @@ public class BumperController : MonoBehaviour {
 
     void OnCollisionEnter(Collision other)
     {
-        if (other.gameObject.layer == 8)
+        if (other.gameObject.layer == CONSTANTS.LAYER_PLAYER)
         {
             // Plays a coin pickup effect at the bumper position as feedback.
             CoinController effect = GameManager.instance.poolingManagerInstance.GetPooledPickup(Pickup.Type.Coin).GetComponent<CoinController>();
@@ -24,7 +24,7 @@ public class BumperController : MonoBehaviour {
                 transform.DOScale(Vector3.one, 0.1f);
             });
         }
-        else if (other.gameObject.layer == 9)
+        else if (other.gameObject.layer == CONSTANTS.LAYER_TARGET_BALL)
         {
             // Target balls get the visual pop only and no boost.
             transform.DOScale(Vector3.one * 1.5f, 0.01f).OnComplete(() => {

@@ -9,7 +9,7 @@ public class CampFireController : MonoBehaviour {
 	private void OnTriggerEnter(Collider other) {
 		// Only objects on layer 8, the player's shots, put the fire out; once stopped, nothing
 		// here relights it.
-		if(other.gameObject.layer == 8) {
+		if(other.gameObject.layer == CONSTANTS.LAYER_PLAYER) {
 			fireParticle.Stop();
 		}
 	}

@@ -8,7 +8,7 @@ public class CrackedWallController : MonoBehaviour {
     private void OnTriggerEnter(Collider other)
     {
         // Only colliders on layer 8 break the wall.
-        if (other.gameObject.layer == 8) {
+        if (other.gameObject.layer == CONSTANTS.LAYER_PLAYER) {
             if (breakParticlePrefab != null) {
                 Instantiate(breakParticlePrefab, transform.position, breakParticlePrefab.transform.rotation);
             }

@@ -7,7 +7,7 @@ public class CratesController : MonoBehaviour {
     private void OnTriggerEnter(Collider other)
     {
         // Only colliders on layer 8 break the crate.
-        if (other.gameObject.layer == 8) {
+        if (other.gameObject.layer == CONSTANTS.LAYER_PLAYER) {
             if (breakParticlePrefab != null) {
                 Instantiate(breakParticlePrefab, transform.position, breakParticlePrefab.transform.rotation);
             }

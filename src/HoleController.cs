@@ -24,12 +24,12 @@ public class HoleController : MonoBehaviour
 	{
 		// Layer 8 is the player and layer 9 the target balls; the player only falls through and
 		// the kill zone below ends the run.
-		if (other.gameObject.layer == 8)
+		if (other.gameObject.layer == CONSTANTS.LAYER_PLAYER)
 		{
 			GameManager.PlayerDropped();
 			return;
 		}
-		if (other.gameObject.layer != 9)
+		if (other.gameObject.layer != CONSTANTS.LAYER_TARGET_BALL)
 		{
 			return;
 		}

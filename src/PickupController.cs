@@ -23,7 +23,7 @@ public abstract class PickupController : MonoBehaviour {
 	void OnTriggerEnter(Collider other) {
 
 		// Only objects on layers 8 or 9 collect a pickup.
-		if(other.gameObject.layer == 8 || other.gameObject.layer == 9) {
+		if(other.gameObject.layer == CONSTANTS.LAYER_PLAYER || other.gameObject.layer == CONSTANTS.LAYER_TARGET_BALL) {
 			Taken();
 		}
 

@@ -72,7 +72,7 @@ public class PlayerController : MonoBehaviour {
 
 	private void Awake () {
 		//Layer
-		layerMaskTargetBall = 1 << 9;
+		layerMaskTargetBall = 1 << CONSTANTS.LAYER_TARGET_BALL;
 		// Every layer except 13, so the aim sphere cast passes through coins.
 		layerMaskIgnoreCoin = ~(1 << 13);
 
@@ -125,7 +125,7 @@ public class PlayerController : MonoBehaviour {
 			if (Physics.SphereCast (transform.position, aimRadius, -direction, out hit, raycastDistance, layerMaskIgnoreCoin)) {
 				int layerCheck = hit.collider.gameObject.layer;
 				// Only layers 9 and 20 get an aim ball; any other hit hides it.
-				if (layerCheck == 9 || layerCheck == 20) {
+				if (layerCheck == CONSTANTS.LAYER_TARGET_BALL || layerCheck == CONSTANTS.LAYER_CAPSULE_BALL) {
 					// Puts the preview half a unit out along the surface normal and on the floor
 					// plane (y = 0), roughly where the ball would sit on contact.
 					cueBallHitPosition = hit.point + .5f * hit.normal;
@@ -410,7 +410,7 @@ public class PlayerController : MonoBehaviour {
 	 * Play a feedback sound every time player hits a target ball. 
 	 */
 	void OnCollisionEnter (Collision other) {
-		if (other.gameObject.layer == 9) {
+		if (other.gameObject.layer == CONSTANTS.LAYER_TARGET_BALL) {
 			PlayHitSound (rb.velocity.magnitude); 
 		}
 	}

@@ -8,7 +8,7 @@ public class SwitchController : MonoBehaviour
 	void OnTriggerEnter(Collider other)
 	{
 	    // Only objects on layer 8 press the switch.
-	    if (other.gameObject.layer == 8)
+	    if (other.gameObject.layer == CONSTANTS.LAYER_PLAYER)
         {
             switchManagerInstance.SwitchAction();
             // Moves to the absolute world height -0.5, not by an offset.

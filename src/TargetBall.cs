@@ -215,7 +215,7 @@ public class TargetBall : MonoBehaviour
 		}
 
 		// Layer 8 is the player and layer 9 other balls; any other layer is ignored.
-		if(other.gameObject.layer == 8 || other.gameObject.layer == 9)
+		if(other.gameObject.layer == CONSTANTS.LAYER_PLAYER || other.gameObject.layer == CONSTANTS.LAYER_TARGET_BALL)
 		{
 			StartCheckingSleepWithDelay (1.0f);
 			// Registration with GameManager happens once until RemoveMeFromCheck or a reset clears
@@ -226,13 +226,13 @@ public class TargetBall : MonoBehaviour
 				GameManager.AddTargetBallToCheck (this);
 			}
 
-			if(other.gameObject.layer == 8)
+			if(other.gameObject.layer == CONSTANTS.LAYER_PLAYER)
 			{
 				ExtraActionOnCollideWithPlayer();
 				PlayHitSound(targetBallPhysicsInstance.GetMagnitude());
 				hitByPlayer = true;
 			}
-			if(other.gameObject.layer == 9)
+			if(other.gameObject.layer == CONSTANTS.LAYER_TARGET_BALL)
 			{
 				// The bomb's explosion also comes here, colliding each ball it throws with the bomb.
 				hitByBomb |= other.GetComponent<TargetBallBomb>() != null;

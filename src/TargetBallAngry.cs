@@ -61,7 +61,7 @@ public class TargetBallAngry : TargetBall
 
     void OnTriggerEnter(Collider other)
     {
-        if (other.gameObject.layer == 9)
+        if (other.gameObject.layer == CONSTANTS.LAYER_TARGET_BALL)
         {
             StartDestroyingSequence(other.transform);
         }

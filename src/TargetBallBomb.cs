@@ -95,7 +95,7 @@ public class TargetBallBomb : TargetBall
         Collider[] colliders = Physics.OverlapSphere(explosionPos, extraBombRadius);
         foreach (Collider hit in colliders)
         {
-            if (hit.gameObject.layer == 9)
+            if (hit.gameObject.layer == CONSTANTS.LAYER_TARGET_BALL)
             {
                 Rigidbody rb = hit.GetComponent<Rigidbody>();
                 if (rb != null)

@@ -14,8 +14,8 @@ public class Teleporter : MonoBehaviour
 
 	void OnTriggerEnter(Collider other)
 	{
-		// Layer 8 is compared as a raw number; teleported latches so only the first entry counts.
-		if (other.gameObject.layer == 8 && !teleported)
+		// teleported latches so only the first entry counts.
+		if (other.gameObject.layer == CONSTANTS.LAYER_PLAYER && !teleported)
 		{
             teleported = true;
 		}
