@@ -242,8 +242,6 @@ public class CameraController : MonoBehaviour {
 		maxPosZ = maxInput;
 	}
 
-	static DG.Tweening.TweenCallback cx;
-
 	/// <summary>
 	/// Follows the player in Z only, but never lets the camera fall behind three units ahead of the
 	/// invisible wall; runs after Update so the player has already moved this frame.

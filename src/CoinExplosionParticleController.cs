@@ -17,7 +17,7 @@ public class CoinExplosionParticleController : MonoBehaviour {
     public void SetParticleToTier(int amountOfCoins)
     {
         int burstMax = 3;
-        int burstCount = Mathf.CeilToInt((float)amountOfCoins / (float)burstMax);
+        int burstCount = Mathf.CeilToInt((float)amountOfCoins / burstMax);
 
         int tempAmountOfCoins = 0;
         ParticleSystem.Burst[] coinBursts = new ParticleSystem.Burst[burstCount];

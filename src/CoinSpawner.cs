@@ -33,8 +33,7 @@ public class CoinSpawner : MonoBehaviour {
     {
         for (int i = 0; i < 1000; i++)
         {
-            int temp = i % 2 == 0 ? 0 : 1;
-            if (temp == 0)
+            if (i % 2 == 0)
             {
                 if (Random.Range(0f, 1f) < probabilityOfCoin)
                 {

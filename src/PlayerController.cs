@@ -139,8 +139,6 @@ public class PlayerController : MonoBehaviour {
 					rot.x = 0;
 					aimBallTransform.rotation = rot;
 					cueBallHitPosition.y = 0;
-					Vector3 carBallAfter = hit.collider.transform.position;
-					carBallAfter.y = 0;
 				}
 				else {
 					//player is dragging far away
@@ -253,7 +251,7 @@ public class PlayerController : MonoBehaviour {
 			if (characterBallInstance != null) {
 				Destroy (characterBallInstance.gameObject);
 			}
-			characterBallInstance = Instantiate (CharacterManager.GetMainCharacter (), transform) as CharacterBallController;
+			characterBallInstance = Instantiate (CharacterManager.GetMainCharacter (), transform);
 			characterBallInstance.IdleBlinkingFace (); 
 		}
 		else if(shouldAnim){
@@ -278,7 +276,7 @@ public class PlayerController : MonoBehaviour {
 					Destroy (characterBallInstance.gameObject);
 					smokePuffParticle.Play (); 
 				}
-				characterBallInstance = Instantiate (CharacterManager.GetMainCharacter (), transform) as CharacterBallController;
+				characterBallInstance = Instantiate (CharacterManager.GetMainCharacter (), transform);
 				characterBallInstance.IdleBlinkingFace (); 
 
 				changeRoomTransform.DOScale (Vector3.zero, 0.3f).SetDelay (0.3f).SetEase (Ease.InBack);

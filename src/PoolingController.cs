@@ -12,7 +12,7 @@ public class PoolingController : MonoBehaviour {
 		pooledObjList = new List <GameObject> (); 
 		pooledObj = obj; 
 		for (int i = 0; i < amountToPool; i++) {
-			GameObject tempObj = (GameObject) Instantiate (pooledObj) as GameObject; 
+			GameObject tempObj = Instantiate (pooledObj); 
 			tempObj.SetActive (false); 
 			pooledObjList.Add (tempObj); 
 		}
@@ -31,7 +31,7 @@ public class PoolingController : MonoBehaviour {
 			}
 		}
 		// The pool grows when every object is in use, and it never shrinks.
-		GameObject tempObj = (GameObject) Instantiate (pooledObj) as GameObject; 
+		GameObject tempObj = Instantiate (pooledObj); 
 		tempObj.SetActive (false); 
 		pooledObjList.Add (tempObj); 
 		return tempObj; 

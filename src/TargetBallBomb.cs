@@ -127,7 +127,7 @@ public class TargetBallBomb : TargetBall
             .SetLoops(10)
             .OnComplete(() =>
             {
-                GameObject explodeParticle = Instantiate(explodeParticlePrefab, this.transform.position, Quaternion.identity);
+                Instantiate(explodeParticlePrefab, this.transform.position, Quaternion.identity);
                 ExplodeOnGround();
                 // Deactivated at the end of the sequence, after the explosion has been applied.
                 this.gameObject.SetActive(false);

@@ -24,7 +24,7 @@ public class ZoneChangeTrigger : MonoBehaviour
 
     public void SpawnParticleObject ()
     {
-        particleObj = (GameObject)Instantiate(particleObjPrefab, transform.position, particleObjPrefab.transform.rotation);
+        particleObj = Instantiate(particleObjPrefab, transform.position, particleObjPrefab.transform.rotation);
 
         // count starts at 1, so the first spawn sets zone 2 and the next sets zone 3.
         count++;
