@@ -53,11 +53,11 @@ public class CoinSpawner : MonoBehaviour {
             {
                 if (Random.Range(0f, 1f) < probabilityOfGem)
                 {
-                    GameObject spawnedCoin = GameManager.instance.poolingManagerInstance.GetPooledPickup(Pickup.Type.Gem);
-                    spawnedCoin.transform.SetParent(transform, false);
-                    spawnedCoin.transform.localPosition = Vector3.zero;
-                    spawnedCoin.GetComponent<PickupController>().ResetPickup();
-                    spawnedCoin.SetActive(true);
+                    GameObject spawnedGem = GameManager.instance.poolingManagerInstance.GetPooledPickup(Pickup.Type.Gem);
+                    spawnedGem.transform.SetParent(transform, false);
+                    spawnedGem.transform.localPosition = Vector3.zero;
+                    spawnedGem.GetComponent<PickupController>().ResetPickup();
+                    spawnedGem.SetActive(true);
                     return;
                 }
             }

@@ -179,8 +179,8 @@ public class CourseManager : MonoBehaviour {
 
     }
 
-    private void SpawnTable(GameObject input,float probabilityOfSpawningDoubleLife) {
-        GameObject tableToSpawn = Instantiate(input, 
+    private void SpawnTable(GameObject tablePrefab,float probabilityOfSpawningDoubleLife) {
+        GameObject tableToSpawn = Instantiate(tablePrefab, 
             new Vector3(0, 0, (lastZPos + zGapBetweenEachGroup)),Quaternion.identity);
 
         TableGroupManager tableGroupManager = tableToSpawn.GetComponent<TableGroupManager>();

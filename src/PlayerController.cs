@@ -117,7 +117,7 @@ public class PlayerController : MonoBehaviour {
 	/**
 	 * Check for blue mark/ball hit detection
 	 */
-	private void ProjectCollission () {
+	private void ProjectCollision () {
 		//instantiate ball trajectory
 		if (currentPowerPercentage >= minPowerPercentage) {
 			// Casts backward along the drag, because the ball is launched opposite to the finger's
@@ -330,12 +330,12 @@ public class PlayerController : MonoBehaviour {
 			if (Input.touchCount > 0) {
 				PointerEventData p = new PointerEventData(EventSystem.current);
 		        p.position = Input.GetTouch (0).position;
-		        List<RaycastResult> raysastResults = new List<RaycastResult> ();
-		        EventSystem.current.RaycastAll (p, raysastResults);
+		        List<RaycastResult> raycastResults = new List<RaycastResult> ();
+		        EventSystem.current.RaycastAll (p, raycastResults);
 
 		        // A touch over any UI element is not taken as a shot before the game starts, so
 		        // shop buttons can be pressed.
-		        if (raysastResults.Count > 0) {
+		        if (raycastResults.Count > 0) {
 		          return;
 		        }
 			}
@@ -357,7 +357,7 @@ public class PlayerController : MonoBehaviour {
 		// This also runs after the NotStarted branch has already called DetectTouch, so in that
 		// state touches are handled twice per frame.
 		DetectTouch(); 
-		ProjectCollission (); 
+		ProjectCollision (); 
 
 		//prevent ball is jumping
 		if (rb.velocity.y > 0) {

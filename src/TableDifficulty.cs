@@ -32,10 +32,10 @@ public class TableDifficulty : MonoBehaviour
 		}
 	}
 
-	private void UpdateMinGapForIndex(int index)
+	private void UpdateMinGapForIndex(int tableIndex)
 	{
 		// With a gap of 3, the chosen table is blocked for the next 3 picks.
-		currentMinGapList[index] = minimumGapBetweenSpawningSameTable;
+		currentMinGapList[tableIndex] = minimumGapBetweenSpawningSameTable;
 	}
 
 	private void UpdateMinGapList()
@@ -49,28 +49,28 @@ public class TableDifficulty : MonoBehaviour
 
 	public GameObject GetRandomTable()
 	{
-        int index = Random.Range (0, tablePrefab.Length);
+        int randomIndex = Random.Range (0, tablePrefab.Length);
 
         // Keeps retrying until the probability roll passes, so a table whose probability is 0 is
         // never returned, and if all are 0 the loop never ends.
         while(true)
         {
-            index = Random.Range (0, tablePrefab.Length);
+            randomIndex = Random.Range (0, tablePrefab.Length);
 
-		    while(currentMinGapList[index] > 0)
+		    while(currentMinGapList[randomIndex] > 0)
 		    {
-			    index = Random.Range (0, tablePrefab.Length);
+			    randomIndex = Random.Range (0, tablePrefab.Length);
 		    }
 
 		    float tempChance = Random.Range(0f, 1f);
 
-		    if (tempChance <= individualChunkSpawnProbability [index]) 
+		    if (tempChance <= individualChunkSpawnProbability [randomIndex]) 
 		    {
                 // Decrement all the counters first and then reset the chosen one, so it starts its
                 // gap at the full value.
                 UpdateMinGapList();
-                UpdateMinGapForIndex (index);
-			    return tablePrefab [index];
+                UpdateMinGapForIndex (randomIndex);
+			    return tablePrefab [randomIndex];
 		    }
         }
 	}

@@ -18,8 +18,8 @@ public class TargetBallCoin : TargetBall
         // a bonus of 2 pays 3 + 2 = 5 coins per drop.
         int tier = extraCoinWhenDropped + GameManager.CoinBallExtraCoin;
 
-        CoinExplosionParticleController temp = Instantiate(coinExplosionParticle, transform.position, coinExplosionParticle.transform.rotation);
-        temp.SetParticleToTier(tier);
+        CoinExplosionParticleController coinExplosion = Instantiate(coinExplosionParticle, transform.position, coinExplosionParticle.transform.rotation);
+        coinExplosion.SetParticleToTier(tier);
 
         EventManager.TriggerScoreEvent("MissionCollectCoin", tier);
         GameManager.ExtraCoin(tier);

@@ -20,15 +20,15 @@ public class TargetBallPortal : TargetBall
 
     #region Private variable
     Tween portingTween;
-    Tween leviateTween;
+    Tween levitateTween;
     bool isPorting;
     public float zMinGapPortal;
     public float zMaxGapPortal;
     int currentPositionIndex;
     Vector3 originalPos;
 
-    float leviateDuration = 0.15f;
-    float leviateMovementRange = 0.06f;
+    float levitateDuration = 0.15f;
+    float levitateMovementRange = 0.06f;
     #endregion
 
     #region Private Methods
@@ -38,31 +38,31 @@ public class TargetBallPortal : TargetBall
     /// </summary>
     Vector3 GetNextPossiblePosition()
     {
-        int ayy = 0;
+        int attempts = 0;
 
         while (true)
         {
-            Vector3 temp = transform.position;
-            temp.x = UnityEngine.Random.Range(xMinPosPortal, xMaxPosPortal);
+            Vector3 nextPos = transform.position;
+            nextPos.x = UnityEngine.Random.Range(xMinPosPortal, xMaxPosPortal);
             // The z range is relative to the current position, so each hop moves by zMinGapPortal
             // to zMaxGapPortal along z.
-            temp.z = UnityEngine.Random.Range(transform.position.z + zMinGapPortal, transform.position.z + zMaxGapPortal);
-            temp.y = 1.5f;
+            nextPos.z = UnityEngine.Random.Range(transform.position.z + zMinGapPortal, transform.position.z + zMaxGapPortal);
+            nextPos.y = 1.5f;
 
             RaycastHit hit;
-            if (Physics.Raycast(temp, transform.TransformDirection(Vector3.down), out hit, Mathf.Infinity))
+            if (Physics.Raycast(nextPos, transform.TransformDirection(Vector3.down), out hit, Mathf.Infinity))
             {
                 if (hit.collider.GetComponent<GrassController>() != null)
                 {
-                    temp.y = 0.1f;
-                    return temp;
+                    nextPos.y = 0.1f;
+                    return nextPos;
                 }
             }
 
             // After 101 misses it gives up and stays in place, lowered to 0.1, so the loop cannot
             // run forever.
-            ayy += 1;
-            if (ayy > 100)
+            attempts += 1;
+            if (attempts > 100)
             {
                 Vector3 error = transform.position;
                 error.y = 0.1f;
@@ -76,7 +76,7 @@ public class TargetBallPortal : TargetBall
     protected override void ExtraActionWhenBecomeVisible()
     {
         StartPortingSequence();
-        Leviate();
+        Levitate();
     }
 
     protected override void ExtraReset()
@@ -96,16 +96,16 @@ public class TargetBallPortal : TargetBall
     /// Bobs around the spawn height stored in Start, not the current height: up 0.06, back, down
     /// 0.06, back, with 0.15s per leg and 0.6s per cycle.
     /// </summary>
-    void Leviate()
+    void Levitate()
     {
-        if (leviateTween != null)
-            leviateTween.Kill();
+        if (levitateTween != null)
+            levitateTween.Kill();
 
-        leviateTween = DOTween.Sequence().SetLoops(-1)
-        .Append(transform.DOMoveY(originalPos.y + leviateMovementRange, leviateDuration).SetEase(Ease.OutQuad))
-        .Append(transform.DOMoveY(originalPos.y, leviateDuration).SetEase(Ease.InQuad))
-        .Append(transform.DOMoveY(originalPos.y - leviateMovementRange, leviateDuration).SetEase(Ease.OutQuad))
-        .Append(transform.DOMoveY(originalPos.y, leviateDuration).SetEase(Ease.InQuad));
+        levitateTween = DOTween.Sequence().SetLoops(-1)
+        .Append(transform.DOMoveY(originalPos.y + levitateMovementRange, levitateDuration).SetEase(Ease.OutQuad))
+        .Append(transform.DOMoveY(originalPos.y, levitateDuration).SetEase(Ease.InQuad))
+        .Append(transform.DOMoveY(originalPos.y - levitateMovementRange, levitateDuration).SetEase(Ease.OutQuad))
+        .Append(transform.DOMoveY(originalPos.y, levitateDuration).SetEase(Ease.InQuad));
     }
 
     protected override void ExtraActionWhenBecomeInvisible()
@@ -115,8 +115,8 @@ public class TargetBallPortal : TargetBall
         if (portingTween != null)
             portingTween.Kill();
 
-        if (leviateTween != null)
-            leviateTween.Kill();
+        if (levitateTween != null)
+            levitateTween.Kill();
     }
 
     protected override void ExtraActionOnCollideWithPlayer()
@@ -124,8 +124,8 @@ public class TargetBallPortal : TargetBall
         if (portingTween != null)
             portingTween.Kill();
 
-        if (leviateTween != null)
-            leviateTween.Kill();
+        if (levitateTween != null)
+            levitateTween.Kill();
     }
 
     public override void SpawnCostume()
@@ -136,7 +136,7 @@ public class TargetBallPortal : TargetBall
     public override void ExtraActionOnSleep()
     {
         StartPortingSequence();
-        Leviate();
+        Levitate();
     }
 
     protected override void ExtraActionOnCollideWithOtherBall(GameObject other)
@@ -144,8 +144,8 @@ public class TargetBallPortal : TargetBall
         if (portingTween != null)
             portingTween.Kill();
 
-        if (leviateTween != null)
-            leviateTween.Kill();
+        if (levitateTween != null)
+            levitateTween.Kill();
     }
 
     #endregion

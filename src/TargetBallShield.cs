@@ -8,7 +8,7 @@ public class TargetBallShield : TargetBall
     public Transform shieldFX_Rb;
     public Transform shieldFX;
     Tween shieldTween;
-    Tween shieldTween2;
+    Tween shieldFXTween;
     public bool shieldOn;
 
     public AudioClip shieldOnSFX;
@@ -24,7 +24,7 @@ public class TargetBallShield : TargetBall
         if (!shieldOn)
         {
             if (shieldTween != null) shieldTween.Kill();
-            if (shieldTween2 != null) shieldTween2.Kill();
+            if (shieldFXTween != null) shieldFXTween.Kill();
 
         }
     }
@@ -34,7 +34,7 @@ public class TargetBallShield : TargetBall
         if (!shieldOn)
         {
             if (shieldTween != null) shieldTween.Kill();
-            if (shieldTween2 != null) shieldTween2.Kill();
+            if (shieldFXTween != null) shieldFXTween.Kill();
 
         }
     }
@@ -42,7 +42,7 @@ public class TargetBallShield : TargetBall
     protected override void ExtraActionWhenBecomeInvisible()
     {
         if (shieldTween != null) shieldTween.Kill();
-        if (shieldTween2 != null) shieldTween2.Kill();
+        if (shieldFXTween != null) shieldFXTween.Kill();
 
         // On leaving view both shields shrink back and the ball is unfrozen, so it is never left
         // frozen offscreen.
@@ -109,11 +109,11 @@ public class TargetBallShield : TargetBall
              .AppendInterval(2);
 
 
-        if (shieldTween2 != null) shieldTween2.Kill();
+        if (shieldFXTween != null) shieldFXTween.Kill();
 
         // Runs the second visual on its own loop of the same length (0.25 + 3 + 0.25 + 2 = 5.5s),
         // so it stays in step with the main shield cycle.
-        shieldTween2 = DOTween.Sequence().SetDelay(1).SetLoops(-1).
+        shieldFXTween = DOTween.Sequence().SetDelay(1).SetLoops(-1).
             Append(shieldFX.DOScale(Vector3.one * 2, 0.25f)
             .SetEase(Ease.OutBack))
                 .AppendInterval(3)
