@@ -7,8 +7,7 @@ public class AbilityMaxLife : Ability
     public override string GetAbilityDescription()
     {
         // The {0} placeholder takes the life count as it is.
-        string description = string.Format(GameManager.instance.abilityManagerInstance.GetAbilityDescriptionForID(abilityID), maxLife);
-        return description;
+        return string.Format(GameManager.instance.abilityManagerInstance.GetAbilityDescriptionForID(abilityID), maxLife);
     }
 
     public override void ExecuteAbility()

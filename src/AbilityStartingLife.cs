@@ -7,8 +7,7 @@ public class AbilityStartingLife : Ability
     public override string GetAbilityDescription()
     {
         // The {0} placeholder shows the starting life count.
-        string description = string.Format(GameManager.instance.abilityManagerInstance.GetAbilityDescriptionForID(abilityID), startingLife);
-        return description;
+        return string.Format(GameManager.instance.abilityManagerInstance.GetAbilityDescriptionForID(abilityID), startingLife);
     }
 
     public override void ExecuteAbility()

@@ -94,7 +94,6 @@ public class CapsuleUnlockingController : MonoBehaviour {
 		ResetAll ();
 		this.characterListToUnlock = characterObj;
 		this.callbackFct = myCallbackFct;
-		this.callbackFct = myCallbackFct;
 		Invoke ("ShowCapsule", 0.5f); 
 	}		
 
@@ -149,7 +148,7 @@ public class CapsuleUnlockingController : MonoBehaviour {
 	void ShowCapsule(Capsule.Type capsuleType) {
 		characterToUnlock = CharacterManager.GetRandomCharacterToUnlock ();
 
-		capsuleObject = Instantiate (capsulePrefabList[(int)capsuleType]) as GameObject;
+		capsuleObject = Instantiate (capsulePrefabList[(int)capsuleType]);
 		capsuleObject.transform.SetParent (capsuleSlotTransform, false);
 		capsuleObject.GetComponent<CapsuleController> ().SetUpForUnlockPage ();
 		capsuleObject.transform.localPosition = Vector3.zero;
@@ -181,7 +180,7 @@ public class CapsuleUnlockingController : MonoBehaviour {
 		OKButton.gameObject.SetActive (false);
 		OKButton.transform.localScale = Vector3.zero;
 
-		resultObject = Instantiate (characterToUnlock) as GameObject;
+		resultObject = Instantiate (characterToUnlock);
 		SetLayerOnAllRecursive (resultObject, 19);
 		// worldPositionStays is true, so the local scale, position and rotation are forced right
 		// after parenting.
@@ -234,7 +233,7 @@ public class CapsuleUnlockingController : MonoBehaviour {
 
 				// A new character shows the looping "new" badge and is unlocked. A duplicate
 				// grants coins instead.
-				if(!(bool)characterInfo.isUnlocked) {
+				if(!characterInfo.isUnlocked) {
 					newText.gameObject.SetActive(true);
 					
 					// Kills any tween left from an earlier reveal before restarting the pulse, so
@@ -247,9 +246,9 @@ public class CapsuleUnlockingController : MonoBehaviour {
 				}else {	
 					// The duplicate payout depends on tier: 100 base, 200 for RARE, 300 for EPIC.
 					int coinAmountInCapsule = 100;
-					if((Tier.Type) characterInfo.tier == Tier.Type.RARE) {
+					if(characterInfo.tier == Tier.Type.RARE) {
 						coinAmountInCapsule = 200;
-					}else if((Tier.Type) characterInfo.tier == Tier.Type.EPIC) {
+					}else if(characterInfo.tier == Tier.Type.EPIC) {
 						coinAmountInCapsule = 300;
 					}
 					AnimateCoinBurstAmountWithScaleDown(coinAmountInCapsule, true, 1.0f, true);						

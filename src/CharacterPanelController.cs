@@ -86,7 +86,7 @@ public class CharacterPanelController : MonoBehaviour {
 		numberOfUnlocked = 0;
 
 		for (int i = 0; i < characterBallInfoList.Count; i++) {
-			CharacterContentController characterContent = Instantiate (characterContentPrefab, characterContentTransform) as CharacterContentController;
+			CharacterContentController characterContent = Instantiate (characterContentPrefab, characterContentTransform);
 			CharacterBallInfo characterBallInfo = CharacterManager.GetCharacterBallInfo (characterBallInfoList [i].characterID);
 
 			if (characterBallInfo.isUnlocked) {

@@ -137,7 +137,7 @@ public class EventPanelController : MonoBehaviour {
 	public void ShowEventPanelToReward(MyReward eventReward){
 		activeSpecialEvent = GameManager.instance.specialEventManagerInstance.GetLiveSpecialEvent();
 		float maxProgress = activeSpecialEvent.GetMaxRequirementAmount ();
-		float progress = (float)eventReward.progressRequiredToBeRewarded / maxProgress;
+		float progress = eventReward.progressRequiredToBeRewarded / maxProgress;
 		int index = eventReward.rewardIndex;
 
 		Debug.Log("index to reward is " + index);

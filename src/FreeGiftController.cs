@@ -58,7 +58,7 @@ public class FreeGiftController : MonoBehaviour
 		// GetTimeRemaining is simply saved minus now.
 		DateTime timeToSet = UnbiasedTime.Instance.Now();
 		// Example: 3600 seconds with a speed-up of 0.25 saves a time 2700 seconds ahead.
-		timeToSet = timeToSet.AddSeconds((float)freeGiftInEverySeconds * (1-GameManager.FasterCountdownForSpecialTable));
+		timeToSet = timeToSet.AddSeconds(freeGiftInEverySeconds * (1-GameManager.FasterCountdownForSpecialTable));
 		PlayerPrefs.SetString("LastFreeGift",timeToSet.ToFileTime().ToString());
 		TimeSpan timeRemainingInTimeSpan = GetTimeRemaining();
 
