@@ -14,7 +14,7 @@ public class AbilityMissionGivesExtraCoin : Ability
     {
         // Assigns the fraction. The event below lets listeners refresh mission rewards.
         GameManager.ExtraMissionCoins = extraCoinMission;
-        EventManager.TriggerEvent("AbilityExtraMissionCoin");
+        EventManager.TriggerEvent(CONSTANTS.A_EXTRA_MISSION_REWARD);
     }
 
 }

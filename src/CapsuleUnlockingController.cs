@@ -79,8 +79,8 @@ public class CapsuleUnlockingController : MonoBehaviour {
 	MyReward.Type previousRewardType;
 
 	void Awake() {
-		numberOfUnlockedCapsule = ObscuredPrefs.GetInt("NumberOfUnlockedCapsule");
-		numberOfSpecialTablePlayed = ObscuredPrefs.GetInt("NumberOfSpecialTablePlayed");
+		numberOfUnlockedCapsule = ObscuredPrefs.GetInt(CONSTANTS.NUMBER_OF_UNLOCKED_CAPSULE);
+		numberOfSpecialTablePlayed = ObscuredPrefs.GetInt(CONSTANTS.NUMBER_OF_SPECIAL_TABLE_PLAYED);
 	}
 
 	void PlayHatchSFX() {
@@ -165,7 +165,7 @@ public class CapsuleUnlockingController : MonoBehaviour {
 
 		// Layer 19 is applied to the capsule and every child. Nested meshes keep their own layer
 		// otherwise.
-		SetLayerOnAllRecursive(capsuleObject, 19);
+		SetLayerOnAllRecursive(capsuleObject, CONSTANTS.LAYER_MENU_OBJECT);
 	}
 
 	public void UnlockPilotWithCallBack(GameObject pilotObj, CallBackFunction myCallback) {		
@@ -181,7 +181,7 @@ public class CapsuleUnlockingController : MonoBehaviour {
 		OKButton.transform.localScale = Vector3.zero;
 
 		resultObject = Instantiate (characterToUnlock);
-		SetLayerOnAllRecursive (resultObject, 19);
+		SetLayerOnAllRecursive (resultObject, CONSTANTS.LAYER_MENU_OBJECT);
 		// worldPositionStays is true, so the local scale, position and rotation are forced right
 		// after parenting.
 		resultObject.transform.SetParent (characterSlotTransform, true);
@@ -427,12 +427,12 @@ public class CapsuleUnlockingController : MonoBehaviour {
 
 			// update number of capsule unlocked
 			numberOfUnlockedCapsule++;
-			ObscuredPrefs.SetInt ("NumberOfUnlockedCapsule", numberOfUnlockedCapsule);
+			ObscuredPrefs.SetInt (CONSTANTS.NUMBER_OF_UNLOCKED_CAPSULE, numberOfUnlockedCapsule);
 
 			// update counter and index in manual rewarding mechanism
 			if (numberOfUnlockThisTable == 0) {
 				numberOfSpecialTablePlayed++;
-				ObscuredPrefs.SetInt ("NumberOfSpecialTablePlayed", numberOfSpecialTablePlayed);
+				ObscuredPrefs.SetInt (CONSTANTS.NUMBER_OF_SPECIAL_TABLE_PLAYED, numberOfSpecialTablePlayed);
 			}
 
 			numberOfUnlockThisTable++;

@@ -22,7 +22,7 @@ public class FreeGiftController : MonoBehaviour
 	//do not change to start or you will introduce a bug that the countdown t remaining wont show at the start
 	public void UpdateTimeRemaining()
 	{
-		if (PlayerPrefs.HasKey("LastFreeGift"))
+		if (PlayerPrefs.HasKey(CONSTANTS.LAST_FREE_GIFT))
 		{
 			countdownHolderObj.SetActive(true);
 
@@ -59,7 +59,7 @@ public class FreeGiftController : MonoBehaviour
 		DateTime timeToSet = UnbiasedTime.Instance.Now();
 		// Example: 3600 seconds with a speed-up of 0.25 saves a time 2700 seconds ahead.
 		timeToSet = timeToSet.AddSeconds(freeGiftInEverySeconds * (1-GameManager.FasterCountdownForSpecialTable));
-		PlayerPrefs.SetString("LastFreeGift",timeToSet.ToFileTime().ToString());
+		PlayerPrefs.SetString(CONSTANTS.LAST_FREE_GIFT,timeToSet.ToFileTime().ToString());
 		TimeSpan timeRemainingInTimeSpan = GetTimeRemaining();
 
 		timeRemainingInFloat = (timeRemainingInTimeSpan.Days * 86400) + (timeRemainingInTimeSpan.Hours * 3600) + (timeRemainingInTimeSpan.Minutes * 60) + (timeRemainingInTimeSpan.Seconds );
@@ -87,7 +87,7 @@ public class FreeGiftController : MonoBehaviour
 	TimeSpan GetTimeRemaining()
 	{
 		//the difference between the last saved and the curernt time
-		DateTime savedTime = DateTime.FromFileTime(Convert.ToInt64(PlayerPrefs.GetString("LastFreeGift")));
+		DateTime savedTime = DateTime.FromFileTime(Convert.ToInt64(PlayerPrefs.GetString(CONSTANTS.LAST_FREE_GIFT)));
 		return savedTime - UnbiasedTime.Instance.Now();
 	}
 

@@ -53,7 +53,7 @@ public class MissionDropBall : Mission
     public override void StartListening()
     {
         // MissionDropBallTotal listens to this same event name, so one drop counts for both.
-        EventManager.StartListening("MissionDropBall", AddAmount);
+        EventManager.StartListening(CONSTANTS.M_DROP_BALL_TOTAL, AddAmount);
     }
 
     public override void LoadMissionProgress()
@@ -71,7 +71,7 @@ public class MissionDropBall : Mission
 
     public override void StopListening()
     {
-        EventManager.StopListening("MissionDropBall", AddAmount);
+        EventManager.StopListening(CONSTANTS.M_DROP_BALL_TOTAL, AddAmount);
     }
 
     void AddAmount()

@@ -60,7 +60,7 @@ public class MissionDropBallGlowingHole : Mission
     public override void StartListening()
     {
         // Shared with MissionDropBallGlowingHoleTotal.
-        EventManager.StartListening("MissionDropBallGlowingHole", CheckDropAmount);
+        EventManager.StartListening(CONSTANTS.M_DROP_BALL_GLOWING_HOLE, CheckDropAmount);
     }
 
     void SaveMissionProgress()
@@ -70,7 +70,7 @@ public class MissionDropBallGlowingHole : Mission
 
     public override void StopListening()
     {
-        EventManager.StopListening("MissionDropBallGlowingHole", CheckDropAmount);
+        EventManager.StopListening(CONSTANTS.M_DROP_BALL_GLOWING_HOLE, CheckDropAmount);
     }
 
     void CheckDropAmount()

@@ -59,7 +59,7 @@ public class MissionDropBallGlowingHoleTotal : Mission
     {
         // Same event as MissionDropBallGlowingHole, so one drop advances both missions while both
         // listen.
-        EventManager.StartListening("MissionDropBallGlowingHole", AddAmount);
+        EventManager.StartListening(CONSTANTS.M_DROP_BALL_GLOWING_HOLE, AddAmount);
     }
 
     void SaveMissionProgress()
@@ -69,7 +69,7 @@ public class MissionDropBallGlowingHoleTotal : Mission
 
     public override void StopListening()
     {
-        EventManager.StopListening("MissionDropBallGlowingHole", AddAmount);
+        EventManager.StopListening(CONSTANTS.M_DROP_BALL_GLOWING_HOLE, AddAmount);
     }
 
     void AddAmount()

@@ -66,10 +66,10 @@ public class MissionDropBallTimed : Mission
     // This function is required for the primary mission script to detect ball drop events
     public override void StartListening()
     {
-       EventManager.StartListening("MissionDropBall", AddAmount);
+       EventManager.StartListening(CONSTANTS.M_DROP_BALL_TOTAL, AddAmount);
         // If the Hp timed mission goes off, stop listening to this one,
         // as that one is picked
-        EventManager.StartListening("HpTimed", StopListening);
+        EventManager.StartListening(CONSTANTS.M_TIMER_END, StopListening);
     }
 
     // This function is required for the primary mission script to  load the progress details of an active mission
@@ -90,8 +90,8 @@ public class MissionDropBallTimed : Mission
     // This function is required for the primary mission script to stop detecting ball drop events when a mission is completed
     public override void StopListening()
     {
-        EventManager.StopListening("HpTimed", StopListening);
-        EventManager.StopListening("MissionDropBall", AddAmount);
+        EventManager.StopListening(CONSTANTS.M_TIMER_END, StopListening);
+        EventManager.StopListening(CONSTANTS.M_DROP_BALL_TOTAL, AddAmount);
     }
 
     // This function adds an amount to the progress of the given mission based on ball drop events

@@ -59,7 +59,7 @@ public class MissionDropBallTotal : Mission
     public override void StartListening()
     {
         // Uses the plain "MissionDropBall" event, the same one MissionDropBall counts.
-        EventManager.StartListening("MissionDropBall", AddAmount);
+        EventManager.StartListening(CONSTANTS.M_DROP_BALL_TOTAL, AddAmount);
     }
 
     void SaveMissionProgress()
@@ -69,7 +69,7 @@ public class MissionDropBallTotal : Mission
 
     public override void StopListening()
     {
-        EventManager.StopListening("MissionDropBall", AddAmount);
+        EventManager.StopListening(CONSTANTS.M_DROP_BALL_TOTAL, AddAmount);
     }
 
     void AddAmount()

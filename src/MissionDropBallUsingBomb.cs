@@ -66,12 +66,12 @@ public class MissionDropBallUsingBomb : Mission
     public override void StartListening()
     {
         // Also heard by MissionDropBallUsingBombTotal.
-        EventManager.StartListening("MissionDropBallUsingBomb", AddAmount);
+        EventManager.StartListening(CONSTANTS.M_DROP_BALL_USING_BOMB, AddAmount);
     }
 
     public override void StopListening()
     {
-        EventManager.StopListening("MissionDropBallUsingBomb", AddAmount);
+        EventManager.StopListening(CONSTANTS.M_DROP_BALL_USING_BOMB, AddAmount);
     }
 
     void AddAmount()

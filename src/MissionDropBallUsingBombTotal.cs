@@ -64,12 +64,12 @@ public class MissionDropBallUsingBombTotal : Mission
     public override void StartListening()
     {
         // Shares the bomb event with MissionDropBallUsingBomb.
-        EventManager.StartListening("MissionDropBallUsingBomb", AddAmount);
+        EventManager.StartListening(CONSTANTS.M_DROP_BALL_USING_BOMB, AddAmount);
     }
 
     public override void StopListening()
     {
-        EventManager.StopListening("MissionDropBallUsingBomb", AddAmount);
+        EventManager.StopListening(CONSTANTS.M_DROP_BALL_USING_BOMB, AddAmount);
     }
 
     void AddAmount()

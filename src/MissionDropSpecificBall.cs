@@ -66,7 +66,7 @@ public class MissionDropSpecificBall : Mission
     public override void StartListening()
     {
         // The event carries the dropped ball's type; AddAmount filters on it.
-        EventManager.StartListeningEventForBall("MissionSpecificDropBall", AddAmount);
+        EventManager.StartListeningEventForBall(CONSTANTS.M_DROP_SPECIFIC_BALL_TOTAL, AddAmount);
     }
 
     // This function is required for the primary mission script to  load the progress details of an active mission
@@ -89,7 +89,7 @@ public class MissionDropSpecificBall : Mission
 
     public override void StopListening()
     {
-        EventManager.StopListeningEventForBall("MissionSpecificDropBall", AddAmount);
+        EventManager.StopListeningEventForBall(CONSTANTS.M_DROP_SPECIFIC_BALL_TOTAL, AddAmount);
     }
 
     // This function adds an amount to the progress of the given mission based on ball drop events
