@@ -151,17 +151,17 @@ public class CharacterManager : MonoBehaviour
 
     private CharacterBallController GetRandomCharacter()
     {
-        List<CharacterBallController> rand = new List<CharacterBallController>();
+        List<CharacterBallController> unlockedCharacterList = new List<CharacterBallController>();
         for (int i = 0; i < characterBallInfoList.Count; i++)
         {
             if (characterBallInfoList[i].isUnlocked)
             {
-                rand.Add(characterList[i].GetComponent<CharacterBallController>());
+                unlockedCharacterList.Add(characterList[i].GetComponent<CharacterBallController>());
             }
         }
 
         // Index 0 is always unlocked after loading, so this list is not empty in that state.
-        return rand[UnityEngine.Random.Range(0, rand.Count)];
+        return unlockedCharacterList[UnityEngine.Random.Range(0, unlockedCharacterList.Count)];
     }
 
     public CharacterBallInfo GetCharacterInfoWithIndex(int index)

@@ -46,14 +46,14 @@ public class CharacterMenuController : MonoBehaviour
         characterPreference = CharacterManager.instance.mainCharacterIndex;
         for (var i = 0; i < CharacterManager.instance.characterBallInfoList.Count; i++)
         {
-            var cacheCharacter =
+            var characterContent =
                 Instantiate(characterContentPrefab, characterContentTransform);
-            cacheCharacter.characterPanelInstance = GameManager.instance.canvasMgrInstance.characterPanelInstance;
+            characterContent.characterPanelInstance = GameManager.instance.canvasMgrInstance.characterPanelInstance;
 
             // A card is marked equipped where its index equals mainCharacterIndex, so in random
             // mode (-1) no card is marked.
-            cacheCharacter.UpdateContentWithCharacterInfo(CharacterManager.instance.characterBallInfoList[i], characterPreference == i);
-            characterContentList.Add(cacheCharacter);
+            characterContent.UpdateContentWithCharacterInfo(CharacterManager.instance.characterBallInfoList[i], characterPreference == i);
+            characterContentList.Add(characterContent);
         }
     }
     
