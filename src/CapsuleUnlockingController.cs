@@ -79,8 +79,8 @@ public class CapsuleUnlockingController : MonoBehaviour {
 	MyReward.Type previousRewardType;
 
 	void Awake() {
-		numberOfUnlockedCapsule = ObscuredPrefs.GetInt("NumberOfUnlockedCapsule");
-		numberOfSpecialTablePlayed = ObscuredPrefs.GetInt("NumberOfSpecialTablePlayed");
+		numberOfUnlockedCapsule = ObscuredPrefs.GetInt(CONSTANTS.NUMBER_OF_UNLOCKED_CAPSULE);
+		numberOfSpecialTablePlayed = ObscuredPrefs.GetInt(CONSTANTS.NUMBER_OF_SPECIAL_TABLE_PLAYED);
 	}
 
 	void PlayHatchSFX() {
@@ -93,7 +93,6 @@ public class CapsuleUnlockingController : MonoBehaviour {
 	public void ShowCapsuleWithCallback(List<GameObject> characterObj, CallBackFunction myCallbackFct) {
 		ResetAll ();
 		this.characterListToUnlock = characterObj;
-		this.callbackFct = myCallbackFct;
 		this.callbackFct = myCallbackFct;
 		Invoke ("ShowCapsule", 0.5f); 
 	}		
@@ -149,7 +148,7 @@ public class CapsuleUnlockingController : MonoBehaviour {
 	void ShowCapsule(Capsule.Type capsuleType) {
 		characterToUnlock = CharacterManager.GetRandomCharacterToUnlock ();
 
-		capsuleObject = Instantiate (capsulePrefabList[(int)capsuleType]) as GameObject;
+		capsuleObject = Instantiate (capsulePrefabList[(int)capsuleType]);
 		capsuleObject.transform.SetParent (capsuleSlotTransform, false);
 		capsuleObject.GetComponent<CapsuleController> ().SetUpForUnlockPage ();
 		capsuleObject.transform.localPosition = Vector3.zero;
@@ -166,7 +165,7 @@ public class CapsuleUnlockingController : MonoBehaviour {
 
 		// Layer 19 is applied to the capsule and every child. Nested meshes keep their own layer
 		// otherwise.
-		SetLayerOnAllRecursive(capsuleObject, 19);
+		SetLayerOnAllRecursive(capsuleObject, CONSTANTS.LAYER_MENU_OBJECT);
 	}
 
 	public void UnlockPilotWithCallBack(GameObject pilotObj, CallBackFunction myCallback) {		
@@ -181,8 +180,8 @@ public class CapsuleUnlockingController : MonoBehaviour {
 		OKButton.gameObject.SetActive (false);
 		OKButton.transform.localScale = Vector3.zero;
 
-		resultObject = Instantiate (characterToUnlock) as GameObject;
-		SetLayerOnAllRecursive (resultObject, 19);
+		resultObject = Instantiate (characterToUnlock);
+		SetLayerOnAllRecursive (resultObject, CONSTANTS.LAYER_MENU_OBJECT);
 		// worldPositionStays is true, so the local scale, position and rotation are forced right
 		// after parenting.
 		resultObject.transform.SetParent (characterSlotTransform, true);
@@ -234,7 +233,7 @@ public class CapsuleUnlockingController : MonoBehaviour {
 
 				// A new character shows the looping "new" badge and is unlocked. A duplicate
 				// grants coins instead.
-				if(!(bool)characterInfo.isUnlocked) {
+				if(!characterInfo.isUnlocked) {
 					newText.gameObject.SetActive(true);
 					
 					// Kills any tween left from an earlier reveal before restarting the pulse, so
@@ -247,9 +246,9 @@ public class CapsuleUnlockingController : MonoBehaviour {
 				}else {	
 					// The duplicate payout depends on tier: 100 base, 200 for RARE, 300 for EPIC.
 					int coinAmountInCapsule = 100;
-					if((Tier.Type) characterInfo.tier == Tier.Type.RARE) {
+					if(characterInfo.tier == Tier.Type.RARE) {
 						coinAmountInCapsule = 200;
-					}else if((Tier.Type) characterInfo.tier == Tier.Type.EPIC) {
+					}else if(characterInfo.tier == Tier.Type.EPIC) {
 						coinAmountInCapsule = 300;
 					}
 					AnimateCoinBurstAmountWithScaleDown(coinAmountInCapsule, true, 1.0f, true);						
@@ -428,12 +427,12 @@ public class CapsuleUnlockingController : MonoBehaviour {
 
 			// update number of capsule unlocked
 			numberOfUnlockedCapsule++;
-			ObscuredPrefs.SetInt ("NumberOfUnlockedCapsule", numberOfUnlockedCapsule);
+			ObscuredPrefs.SetInt (CONSTANTS.NUMBER_OF_UNLOCKED_CAPSULE, numberOfUnlockedCapsule);
 
 			// update counter and index in manual rewarding mechanism
 			if (numberOfUnlockThisTable == 0) {
 				numberOfSpecialTablePlayed++;
-				ObscuredPrefs.SetInt ("NumberOfSpecialTablePlayed", numberOfSpecialTablePlayed);
+				ObscuredPrefs.SetInt (CONSTANTS.NUMBER_OF_SPECIAL_TABLE_PLAYED, numberOfSpecialTablePlayed);
 			}
 
 			numberOfUnlockThisTable++;
