@@ -568,8 +568,8 @@ public class CostumeManager : MonoBehaviour
         for (int i = 1; i < instance.costumeInfoList.Count; i++)
         {
             instance.costumeInfoList[i].costumeName = I2.Loc.LocalizationManager.GetTranslation(instance.costumeList[i].costumeName);
-            int ratiryIndex = (int)instance.costumeList[i].tierType;
-            instance.costumeInfoList[i].rarityDescription = I2.Loc.LocalizationManager.GetTranslation(instance.rarityDescription[ratiryIndex]);
+            int rarityIndex = (int)instance.costumeList[i].tierType;
+            instance.costumeInfoList[i].rarityDescription = I2.Loc.LocalizationManager.GetTranslation(instance.rarityDescription[rarityIndex]);
             instance.costumeInfoList[i].levelDescription = instance.levelDescription;
         }
     }
@@ -588,10 +588,10 @@ public class CostumeManager : MonoBehaviour
             newCostumeInfo.tierType = costumeList[i].tierType;
             newCostumeInfo.costumeName = I2.Loc.LocalizationManager.GetTranslation(costumeList[i].costumeName);
             newCostumeInfo.uiSpriteImage = costumeList[i].uiSpriteImage;
-            int ratiryIndex = (int)costumeList[i].tierType;
-            newCostumeInfo.rarityDescription = I2.Loc.LocalizationManager.GetTranslation(rarityDescription[ratiryIndex]);
+            int rarityIndex = (int)costumeList[i].tierType;
+            newCostumeInfo.rarityDescription = I2.Loc.LocalizationManager.GetTranslation(rarityDescription[rarityIndex]);
             newCostumeInfo.levelDescription = levelDescription;
-            newCostumeInfo.rarityColor = rarityColor[ratiryIndex];                       
+            newCostumeInfo.rarityColor = rarityColor[rarityIndex];                       
             newCostumeInfo.LoadProgress();
             newCostumeInfo.transform.SetParent(transform, false);
             newCostumeInfo.distanceRequirement = distanceRequirementForTier[(int)costumeList[i].tierType];
@@ -625,12 +625,12 @@ public class CostumeManager : MonoBehaviour
     public static void IncreaseCostumeStock(CostumeInfo input) {
         EventManager.TriggerEvent("MissionCollectHats");
         EventManager.TriggerHatEvent("MissionCollectSpecificHats", input.costumeID);
-        int CostumeIndex = (int)input.costumeID;
-        instance.costumeInfoList[CostumeIndex].stockLevel++;   
-        if(!instance.costumeInfoList[CostumeIndex].isUnlocked){
+        int costumeIndex = (int)input.costumeID;
+        instance.costumeInfoList[costumeIndex].stockLevel++;   
+        if(!instance.costumeInfoList[costumeIndex].isUnlocked){
              GameManager.UnlockCostume(input);
         }
-        instance.costumeInfoList[CostumeIndex].SaveProgress();     
+        instance.costumeInfoList[costumeIndex].SaveProgress();     
     }
 
     public static Tier.Type GetCostumeTier(Costume.ID costumeID)

@@ -128,30 +128,30 @@ public abstract class FloorController : MonoBehaviour {
 	/// the end, so list order follows spawn order.
 	/// </summary>
 	protected void SpawnShelfForIndex(int index, bool shouldAnimate){
-		HatShelfController temp = Instantiate(hatShelfPrefabList[index],hatShelfTransform[index]);
+		HatShelfController hatShelf = Instantiate(hatShelfPrefabList[index],hatShelfTransform[index]);
 
-		temp.hasCostumeOnIt = false;
+		hatShelf.hasCostumeOnIt = false;
 		if(CostumeManager.IsCostumeUnlocked(costumeInThisLevel[index].costumeID)){
-			Instantiate(costumeInThisLevel[index].gameObject,temp.hatSlotTransform);
-			temp.index = index;
-			temp.shouldAnimateWhenShopOpen = true;
-			temp.hasCostumeOnIt = true;
+			Instantiate(costumeInThisLevel[index].gameObject,hatShelf.hatSlotTransform);
+			hatShelf.index = index;
+			hatShelf.shouldAnimateWhenShopOpen = true;
+			hatShelf.hasCostumeOnIt = true;
 		}
 
 
 		// The shelf pops up from zero to 1.3 and settles back to 1, with a smoke puff and a sound
 		// when the grow starts after 0.75 seconds.
 		if(shouldAnimate){
-			temp.transform.localScale = Vector3.zero;
-			temp.transform.DOScale(Vector3.one * 1.3f,0.5f).SetDelay(0.75f).OnStart(()=>{
+			hatShelf.transform.localScale = Vector3.zero;
+			hatShelf.transform.DOScale(Vector3.one * 1.3f,0.5f).SetDelay(0.75f).OnStart(()=>{
 				Instantiate(smokePuffInteriorPrefab,hatShelfTransform[index]);
 				SoundManager.PlaySFXInArray(SoundManager.instance.poofSFX,transform.position);
 			}).OnComplete(()=>{
-				temp.transform.DOScale(Vector3.one,0.25f).SetEase(Ease.OutBack);
+				hatShelf.transform.DOScale(Vector3.one,0.25f).SetEase(Ease.OutBack);
 			});
 		}
 		
-		hatShelfList.Add(temp);
+		hatShelfList.Add(hatShelf);
 	}
 
 	/// <summary>

@@ -102,20 +102,20 @@ public class UpgradeMenuInteriorController : UpgradeMenuController {
 
 		benefitContentList = new List<BenefitsContentController> ();
 
-		int currentState = currentShopFloor.floorLevel;
+		int currentLevel = currentShopFloor.floorLevel;
 
 		for (int i = 0; i < benefitList.Length; i++)
 		{
 			BenefitsContentController instance = Instantiate<BenefitsContentController> (benefitContentPrefab, benefitContentTransform);
 			// Benefits up to and including the floor level are marked reached, the same rule the
 			// hat ability rows use.
-			instance.UpdateContentWith (i + 1, benefitList [i], i <= currentState);
+			instance.UpdateContentWith (i + 1, benefitList [i], i <= currentLevel);
 			benefitContentList.Add (instance);
 		}
 
 
 		// Scrolls so the current level is in view; a list with one benefit stays at the top.
-		float stupidUnityScrollbarValue = benefitList.Length > 1 ? 1 - (((float)currentState) / ((float)benefitList.Length - 1)) : 1;
+		float stupidUnityScrollbarValue = benefitList.Length > 1 ? 1 - (((float)currentLevel) / ((float)benefitList.Length - 1)) : 1;
 
 		benefitScrollRect.verticalNormalizedPosition = stupidUnityScrollbarValue;
 	}
