@@ -50,7 +50,7 @@ public class CostumeInfo : MonoBehaviour
         // The empty costume has no mesh, so bodyMaterial stays null for it.
         if (costumeID != Costume.ID.CostumeNone)
         {
-            bodyMaterial = base.GetComponentInChildren<MeshRenderer>().material;
+            bodyMaterial = GetComponentInChildren<MeshRenderer>().material;
         }
     }
 

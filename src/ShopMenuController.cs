@@ -797,7 +797,7 @@ public class ShopMenuController : MonoBehaviour
         // This maps the item index to a normalized scroll position where index 0 is the top (1)
         // and the last index is the bottom (0). For example, with 5 items, index 1 gives 1 - 1/4 =
         // 0.75. A single item is the top, as the divisor would be zero.
-        float value = costumeContentList.Count > 1 ? 1 - ((float)index / (float)(costumeContentList.Count - 1)) : 1;
+        float value = costumeContentList.Count > 1 ? 1 - ((float)index / (costumeContentList.Count - 1)) : 1;
         scrollRect.DOVerticalNormalizedPos(value, 0.2f, false);
     }
 
@@ -1294,7 +1294,7 @@ public class ShopMenuController : MonoBehaviour
         int id = (int)costumeInfoList[random].costumeID;
         // The costume's enum value is used directly as an index into the manager's list, which
         // relies on the list being ordered by `Costume.ID`.
-        CostumeManager.instance.costumeInfoList[(int)id].stockLevel += 20;
+        CostumeManager.instance.costumeInfoList[id].stockLevel += 20;
         CostumeManager.instance.costumeInfoList[id].SaveProgress();
         Debug.LogError("id unlocked "+ costumeInfoList[random].costumeID);
 

@@ -253,7 +253,7 @@ public class UpgradeCostumeController : MonoBehaviour
 
 		// A quota of 0 divides to infinity, or to NaN when nothing is sold, and both compare as
 		// not below 1.
-		float tierSoldPercentage = (float)currentHatsSold / (float)currentQuotaRequirement;
+		float tierSoldPercentage = (float)currentHatsSold / currentQuotaRequirement;
 
 		// The first tutorial upgrade is triggered by the tutorial overlay, so the normal button
 		// stays hidden at level 0.
@@ -468,7 +468,7 @@ public class UpgradeCostumeController : MonoBehaviour
 
 			// Normalized position 1 is the top. Level 0 of 5 gives 1 (top) and level 4 gives 0
 			// (bottom); a list with one ability divides by zero.
-			float stupidUnityScrollbarValue = 1 - (((float)currentCostumeInfo.costumeLevel) / ((float)abilityList.Length - 1));
+			float stupidUnityScrollbarValue = 1 - (((float)currentCostumeInfo.costumeLevel) / (abilityList.Length - 1));
 
 			abilityScrollRect.verticalNormalizedPosition = stupidUnityScrollbarValue;
 

@@ -115,7 +115,7 @@ public class UpgradeMenuInteriorController : UpgradeMenuController {
 
 
 		// Scrolls so the current level is in view; a list with one benefit stays at the top.
-		float stupidUnityScrollbarValue = benefitList.Length > 1 ? 1 - (((float)currentLevel) / ((float)benefitList.Length - 1)) : 1;
+		float stupidUnityScrollbarValue = benefitList.Length > 1 ? 1 - (((float)currentLevel) / (benefitList.Length - 1)) : 1;
 
 		benefitScrollRect.verticalNormalizedPosition = stupidUnityScrollbarValue;
 	}
