@@ -92,7 +92,7 @@ public class CostumeManager : MonoBehaviour
     {
         instance.currentNumberOfNewCostume = instance.maxNumberOfNewCostumePerGameSession;
         // While tutorialState is below 5, the enemy pool starts at tier index 1 instead of 0.
-        if ((int)GameManager.instance.firstTimeFlowManagerInstance.tutorialState < 5)
+        if (GameManager.instance.firstTimeFlowManagerInstance.tutorialState < Tutorial.State.MetaFlowTutorial)
         {
             instance.currentIndexDistanceRequirement = 1;
         }

@@ -804,7 +804,7 @@ public class ShopMenuController : MonoBehaviour
     public void CameraBackToShopMode()
     {
         // The speech bubble is re-shown only for floors whose enum value is 3 or below.
-        if ((int)currentShopFloor.shopFloor <= 3)
+        if (currentShopFloor.shopFloor <= Shop.ShopFloor.Floor4)
         {
             Invoke("ShowSpeechBubble", 0.25f);
         }
