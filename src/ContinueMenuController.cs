@@ -90,8 +90,7 @@ public class ContinueMenuController : MonoBehaviour {
                 timer = Mathf.Ceil(timer-1);
             }
             // The cast truncates, so 7.9 seconds displays as 7.
-            string tempTextHolder = ((int) timer).ToString();
-            countdownText.text = tempTextHolder;
+            countdownText.text = ((int) timer).ToString();
             timer -= Time.deltaTime;
             if (timer <= 0)
             {

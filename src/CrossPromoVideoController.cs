@@ -117,8 +117,7 @@ public class CrossPromoVideoController : MonoBehaviour
         // check forces a download.
         if(!hasKey)
         {
-            long temp = thisDay.ToBinary();
-            PlayerPrefs.SetString("LastUpdateText", temp.ToString());
+            PlayerPrefs.SetString("LastUpdateText", thisDay.ToBinary().ToString());
         }
         // The date is stored as a ToBinary long in a string, because PlayerPrefs has no long type.
         long lastUpdateTextInt = System.Convert.ToInt64(PlayerPrefs.GetString("LastUpdateText"));
