@@ -318,7 +318,7 @@ public class GameManager : MonoBehaviour
 		// onward.
 		instance = this;
 		this.continueAmount = 0;
-		this.comboString = I2.Loc.LocalizationManager.GetTranslation("COMBO", true, 0, true, false, null, null).ToUpper();
+		this.comboString = I2.Loc.LocalizationManager.GetTranslation("COMBO").ToUpper();
 
 		this.maxContinueAmount = 3;
 		this.zPosOfFirstCostumeForTutorial = 10000f;
@@ -877,7 +877,7 @@ public class GameManager : MonoBehaviour
 		// gives 90000 seconds. The value is clamped to at least 1 second.
 		var totalSecsToTomorrowMorning = Mathf.Max( difference.Days * 86400 + difference.Hours * 3600 + difference.Minutes * 60 + difference.Seconds, 1);
 
-		this.RegisterForLocalNotification(totalSecsToTomorrowMorning, "Infinite Pool", I2.Loc.LocalizationManager.GetTranslation("A customer is here! Complete their order to collect handsome rewards.", true, 0, true, false, null, null));
+		this.RegisterForLocalNotification(totalSecsToTomorrowMorning, "Infinite Pool", I2.Loc.LocalizationManager.GetTranslation("A customer is here! Complete their order to collect handsome rewards."));
 
 	}
 
