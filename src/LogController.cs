@@ -17,17 +17,17 @@ public class LogController : MonoBehaviour
     {
         for (int index = 0; index < logList.Length; index++)
         {
-            Vector3 logPositionn = logList[index].position;
-            logPositionn.x -= Time.deltaTime * logSpeed;
-            if (logPositionn.x < -10)
+            Vector3 logPosition = logList[index].position;
+            logPosition.x -= Time.deltaTime * logSpeed;
+            if (logPosition.x < -10)
             {
                 Vector3 scale = logList[index].localScale;
                 scale.x = Random.Range(1, 2.5f);
                 logList[index].localScale = scale;
-                logPositionn.x = 10;
+                logPosition.x = 10;
             }
 
-            logList[index].position = logPositionn;
+            logList[index].position = logPosition;
         }
     }
 }
