@@ -81,8 +81,8 @@ public class IAPShopPageManager : MenuController
     {
         // Set in Start, which runs after the first OnEnable. FetchPrice does not read these
         // arrays, but PurchaseSuccessful does.
-        coinAmount = new int[] { 3000, 7000, 15000, 90000 };
-        gemAmount = new int[] { 200, 450, 1500 };
+        coinAmount = new int[] { CONSTANTS.EXTRA_COIN_TIER_1, CONSTANTS.EXTRA_COIN_TIER_2, CONSTANTS.EXTRA_COIN_TIER_3, CONSTANTS.EXTRA_COIN_TIER_4 };
+        gemAmount = new int[] { CONSTANTS.EXTRA_GEM_TIER_1, CONSTANTS.EXTRA_GEM_TIER_2, CONSTANTS.EXTRA_GEM_TIER_3 };
 
         coinInAppRewardsText[0].text = coinAmount[0].ToString();
         coinInAppRewardsText[1].text = coinAmount[1].ToString();
@@ -93,10 +93,9 @@ public class IAPShopPageManager : MenuController
         gemInAppRewardsText[1].text = gemAmount[1].ToString();
         gemInAppRewardsText[2].text = gemAmount[2].ToString();
 
-        // These labels must match the costs charged in OnPressBuyCapsule: 500 coins for common and
-        // 100 gems for rare.
-        commonCapsulePriceText.text = 500.ToString();
-        rareCapsulePriceText.text = 100.ToString();
+        // These labels must match the costs charged in OnPressBuyCapsule.
+        commonCapsulePriceText.text = CONSTANTS.COMMON_CAPSULE_COIN_COST.ToString();
+        rareCapsulePriceText.text = CONSTANTS.RARE_CAPSULE_GEM_COST.ToString();
 
         if (GameSingleton.IsiPhoneX)
         {
@@ -389,14 +388,14 @@ public class IAPShopPageManager : MenuController
         }
         if (capsuleType == (int)Capsule.Type.RARE_GOLD)
         {
-            if (GameManager.ReduceGemBy(100))
+            if (GameManager.ReduceGemBy(CONSTANTS.RARE_CAPSULE_GEM_COST))
             {
                 GameManager.ShowUnlockCapsulePage(Capsule.Type.RARE_GOLD);
             }
         }
         else
         {
-        if (GameManager.ReduceCoinBy(500))
+        if (GameManager.ReduceCoinBy(CONSTANTS.COMMON_CAPSULE_COIN_COST))
         {
             GameManager.ShowUnlockCapsulePage(Capsule.Type.COMMON_BLUE);
         }
