@@ -4,16 +4,11 @@ using UnityEngine;
 public class EnemySpikesController : MonoBehaviour
 {
     float originalYPos = 0f;
-    void Awake()
-    {
-        // Y is captured here and again when the sequence starts, so every cycle returns to this
-        // height.
-        originalYPos = transform.position.y;
-    }
 
     public void StartSequenceWithInitialDelay(float initialDelay, float delayInBetween)
     {
-        // Read again here: a spike that is inactive when its strip starts has not run Awake yet.
+        // Y is captured when the sequence starts, so every cycle returns to this height; a spike
+        // that is inactive when its strip starts has not run an Awake yet.
         originalYPos = transform.position.y;
         // One cycle is a 2-unit drop, a wait, a rise and a wait, lasting 0.2 + 2 × delayInBetween
         // seconds. The initial delay applies before the first loop.

@@ -9,8 +9,7 @@ public class EnemySpikyStripController : MonoBehaviour
 
     void Awake()
     {
-        // Passing true includes inactive children. Each spike takes its Y when its sequence starts,
-        // since an inactive spike has not run its Awake by Start.
+        // Passing true includes inactive children. Each spike takes its Y when its sequence starts.
         enemySpikesList = this.GetComponentsInChildren<EnemySpikesController>(true);
     }
     

@@ -21,7 +21,6 @@ public class TargetBallPortal : TargetBall
     #region Private variable
     Tween portingTween;
     Tween levitateTween;
-    bool isPorting;
     public float zMinGapPortal;
     public float zMaxGapPortal;
     int currentPositionIndex;
@@ -172,8 +171,6 @@ public class TargetBallPortal : TargetBall
 
     void Porting()
     {
-        // isPorting stays true from shrink until regrow completes.
-        isPorting = true;
         transform.DOKill();
         transform.DOScale(Vector3.zero, 0.15f).OnStart(() =>
         {
@@ -195,7 +192,6 @@ public class TargetBallPortal : TargetBall
             }).OnComplete(() =>
            {
                targetBallPhysicsInstance.NonKinematic();
-               isPorting = false;
            });
         });
     }
